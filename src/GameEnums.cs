@@ -6,7 +6,8 @@ public enum ActivationBehaviour
 {
     OnOff,
     IncrementalSteps,
-    AlwaysOn
+    AlwaysOn,
+    DependsOnTrigger
 }
 
 public enum AudioBus
@@ -58,7 +59,8 @@ public enum DartSpitterActivateReaction
 {
     FireAndRotate,
     FireOncePerActivation,
-    Fire
+    Fire,
+    OnOff
 }
 
 public enum GameState
@@ -151,7 +153,8 @@ public enum SegmentSelectionMode
 public enum SpeechType
 {
     Mother,
-    Evil
+    Evil,
+    Right
 }
 
 public enum SpeedType
@@ -181,5 +184,42 @@ public enum TrackBehaviour
 public enum TrackBehaviourOnOff
 {
     ReturnToDefinedPosition,
-    StayWhereStops
+    StayWhereStops,
+    AlwaysOn
+}
+
+public enum TrackType
+{
+    SingleStep,
+    MultipleSteps
+}
+
+public enum TrackLoopMode
+{
+    NoLoop,
+    BackAndForth,
+    Circled
+}
+
+/// <summary>
+/// The terrain a tag stands for; its number is the footstep and landing events' GroundType.
+/// </summary>
+public enum TerrainType
+{
+    Grass,
+    Dirt,
+    Wood,
+    Stone
+}
+
+/// <summary>
+/// Terrain numbers that FXManager switches on: those of TerrainType, and terrains with no effect
+/// of their own.
+/// </summary>
+public static class TERRAINTYPE
+{
+    public const int GRASS = (int)TerrainType.Grass;
+    public const int WATER = 4;
+    public const int TRAMPOLINE = 5;
+    public const int TUBE = 6;
 }

@@ -35,8 +35,8 @@ public class TrackMover : MonoBehaviour
 
     private Tweener _tweener;
 
-    private TrackStatus status;
-    public TrackStatus Status {
+    private MovingObjectStatus status;
+    public MovingObjectStatus Status {
         get {
             return status;
         }
@@ -154,7 +154,7 @@ public class TrackMover : MonoBehaviour
 
     public void ClearPreviewSteps()
     {
-        GameObject[] objs = this.transform.FindObjectsWithTag("Preview");
+        System.Collections.Generic.List<GameObject> objs = this.transform.FindObjectsWithTag("Preview");
         foreach (GameObject obj in objs) {
             DestroyImmediate(obj);
         }
@@ -178,22 +178,22 @@ public class TrackMover : MonoBehaviour
         } else if (this.OnOffOption == TrackBehaviour.ReturnToDefinedPosition) {
             // The target is reached, so the mover goes idle and no further tween starts.
             if (this.currIndex == this.targetIndex) {
-                this.status = TrackStatus.Idle;
+                this.status = MovingObjectStatus.Idle;
                 return;
-            } else if (this.status == TrackStatus.Idle && this.currIndex == this.targetIndex) {
+            } else if (this.status == MovingObjectStatus.Idle && this.currIndex == this.targetIndex) {
                 if (this.targetIndex < 0 || this.currIndex + 1> this.maxIndex) {
-                    this.status = TrackStatus.Idle;
+                    this.status = MovingObjectStatus.Idle;
                     return;
                 }
             } else {
-                if (this.status == TrackStatus.MovingUp) {
+                if (this.status == MovingObjectStatus.MovingUp) {
                     if (this.currIndex + 1 > this.maxIndex) {
-                        this.status = TrackStatus.Idle;
+                        this.status = MovingObjectStatus.Idle;
                         return;
                     }
-                } else if (this.status == TrackStatus.MovingDown) {
+                } else if (this.status == MovingObjectStatus.MovingDown) {
                     if (this.currIndex - 1 < 0) {
-                        this.status = TrackStatus.Idle;
+                        this.status = MovingObjectStatus.Idle;
                         return;
                     }
                 }
@@ -232,9 +232,9 @@ public class TrackMover : MonoBehaviour
     private void move()
     {
         if (this.nextIndex > this.currIndex) {
-            this.status = TrackStatus.MovingUp;
+            this.status = MovingObjectStatus.MovingUp;
         } else if (this.nextIndex < this.currIndex) {
-            this.status = TrackStatus.MovingDown;
+            this.status = MovingObjectStatus.MovingDown;
         }
 
         // The running tween is killed so two tweens never drive the same transform.
@@ -270,10 +270,10 @@ public class TrackMover : MonoBehaviour
     }
 
     private void preprocess_steps() {
-        if (this.status == TrackStatus.Idle) {
+        if (this.status == MovingObjectStatus.Idle) {
             this.process();
         } else {
-            if (this.status == TrackStatus.MovingUp) {
+            if (this.status == MovingObjectStatus.MovingUp) {
                 // The target moved behind the object mid-tween: the node it was heading to becomes
                 // current and it turns back.
                 if (this.targetIndex < this.nextIndex) {
@@ -281,7 +281,7 @@ public class TrackMover : MonoBehaviour
                     this.nextIndex = this.currIndex - 1;
                     this.move();
                 }
-            } else if (this.status == TrackStatus.MovingDown) {
+            } else if (this.status == MovingObjectStatus.MovingDown) {
                 if (this.targetIndex > this.nextIndex) {
                     this.currIndex = this.nextIndex;
                     this.nextIndex = this.currIndex + 1;
@@ -344,7 +344,7 @@ public class TrackMover : MonoBehaviour
 
     public void calculatevelocity() {
         
-        if (this.Status != TrackStatus.Idle) {
+        if (this.Status != MovingObjectStatus.Idle) {
             // The position delta is divided by the frame time; running in FixedUpdate gives e.g.
             // 0.2 units over 0.02 s = 10 units/s.
             this.velocity = (this.MovingGO.transform.localPosition - this.lastPosition) / Time.deltaTime;

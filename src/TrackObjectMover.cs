@@ -24,7 +24,7 @@ public class TrackObjectMover : MonoBehaviour {
     private Vector2 objSpeed;
     public TrackType type;
     public TrackLoopMode loopMode;
-    public TrackOnOffOption OnOffOption;
+    public TrackBehaviourOnOff OnOffOption;
 
     private Tweener _tweener;
 
@@ -40,7 +40,7 @@ public class TrackObjectMover : MonoBehaviour {
 
     public void Activate(int steps) {
         // A single-step always-on track starts itself in Awake and ignores outside steps.
-        if (this.type == TrackType.SingleStep &&  this.OnOffOption == TrackOnOffOption.AlwaysOn) {
+        if (this.type == TrackType.SingleStep &&  this.OnOffOption == TrackBehaviourOnOff.AlwaysOn) {
             return;
         }
         this.totalSteps += steps;
@@ -61,7 +61,7 @@ public class TrackObjectMover : MonoBehaviour {
             this.MovingGORigidBody = this.MovingGO.GetComponent<Rigidbody2D>();
         }
 
-        if (this.type == TrackType.SingleStep && this.OnOffOption == TrackOnOffOption.AlwaysOn) {
+        if (this.type == TrackType.SingleStep && this.OnOffOption == TrackBehaviourOnOff.AlwaysOn) {
             this.totalSteps = 1;
             this.processActivation();
         }
@@ -72,11 +72,11 @@ public class TrackObjectMover : MonoBehaviour {
         // is the target.
         if (this.type == TrackType.MultipleSteps) {
             this.loopMode = TrackLoopMode.NoLoop;
-            this.OnOffOption = TrackOnOffOption.ReturnToDefaultPosition;
+            this.OnOffOption = TrackBehaviourOnOff.ReturnToDefinedPosition;
         } else if (this.type == TrackType.SingleStep && this.loopMode == TrackLoopMode.Circled
-            && this.OnOffOption == TrackOnOffOption.ReturnToDefaultPosition) {
+            && this.OnOffOption == TrackBehaviourOnOff.ReturnToDefinedPosition) {
             Debug.Log("circled tracks doesn't have default position");
-            this.OnOffOption = TrackOnOffOption.StayWhereStops;
+            this.OnOffOption = TrackBehaviourOnOff.StayWhereStops;
         }
     }
 
@@ -104,7 +104,7 @@ public class TrackObjectMover : MonoBehaviour {
     }
 
     public void Deactivate(int steps) {
-        if (this.type == TrackType.SingleStep && this.OnOffOption == TrackOnOffOption.AlwaysOn) {
+        if (this.type == TrackType.SingleStep && this.OnOffOption == TrackBehaviourOnOff.AlwaysOn) {
             return;
         }
 
@@ -115,7 +115,7 @@ public class TrackObjectMover : MonoBehaviour {
     private void processActivation() {
         // In stay-where-stops mode every activation toggles between pausing and resuming the
         // current tween.
-        if (this.OnOffOption == TrackOnOffOption.StayWhereStops) {
+        if (this.OnOffOption == TrackBehaviourOnOff.StayWhereStops) {
             if (this._tweener != null && this._tweener.IsPlaying()) {
                 this._tweener.Pause<Tweener>();
                 return;
@@ -263,14 +263,14 @@ public class TrackObjectMover : MonoBehaviour {
             return;
         }
 
-        GameObject[] objs = this.transform.FindChildrenWithName(this.MovingGO.name + "_preview");
+        List<GameObject> objs = this.transform.FindChildrenWithName(this.MovingGO.name + "_preview");
         foreach (GameObject obj in objs) {
             DestroyImmediate(obj);
         }
     }
 
     public void clearPreview(Track track) {
-        GameObject[] objs = track.transform.FindChildrenWithName(this.MovingGO.name + "_preview");
+        List<GameObject> objs = track.transform.FindChildrenWithName(this.MovingGO.name + "_preview");
         foreach (GameObject obj in objs) {
             DestroyImmediate(obj);
         }

@@ -23,10 +23,10 @@ public class TrackObjectShaker : MonoBehaviour {
             return;
         }
 
-        if (this.objMover.Status != TrackStatus.Idle && !this.Moving) {
+        if (this.objMover.Status != MovingObjectStatus.Idle && !this.Moving) {
             this.Moving = true;
             this.shakeObject(true);
-        } else if (this.objMover.Status == TrackStatus.Idle && this.Moving) {
+        } else if (this.objMover.Status == MovingObjectStatus.Idle && this.Moving) {
             this.Moving = false;
             this.shakeObject(false);
         }
