@@ -1,0 +1,26 @@
+// Stand-in for Unity's 2D rectangle (Rect).
+using System;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    // Serialized as Unity does: fields only.
+    [Serializable, JsonObject(MemberSerialization.Fields)]
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public override string ToString() => "(x:" + x + ", y:" + y + ", width:" + width + ", height:" + height + ")";
+    }
+}
