@@ -19,10 +19,6 @@ namespace UnityEngine
         internal double resumeAt;
         internal bool done;
 
-        internal Coroutine()
-        {
-        }
-
         // Runs the routine until its next yield (nested enumerators run at once) and records what it waits for.
         internal void Step()
         {
@@ -118,12 +114,9 @@ namespace UnityEngine
 
     public sealed class WaitForSeconds : YieldInstruction
     {
-        internal float seconds;
+        internal readonly float seconds;
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
+        public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
@@ -153,10 +146,7 @@ namespace UnityEngine
 
         public float waitTime;
 
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
+        public WaitForSecondsRealtime(float time) => waitTime = time;
 
         public override bool keepWaiting
         {
@@ -180,10 +170,7 @@ namespace UnityEngine
     {
         readonly Func<bool> predicate;
 
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
+        public WaitUntil(Func<bool> predicate) => this.predicate = predicate;
 
         public override bool keepWaiting => !predicate();
     }
@@ -192,10 +179,7 @@ namespace UnityEngine
     {
         readonly Func<bool> predicate;
 
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
+        public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
 
         public override bool keepWaiting => predicate();
     }
@@ -223,10 +207,7 @@ namespace UnityEngine
                     onCompleted += value;
                 }
             }
-            remove
-            {
-                onCompleted -= value;
-            }
+            remove => onCompleted -= value;
         }
 
         internal void Complete()

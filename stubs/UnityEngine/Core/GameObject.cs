@@ -40,7 +40,7 @@ namespace UnityEngine
             template = !inWorld;
             if (inWorld)
             {
-                sceneData = World.SceneForNewObjects();
+                sceneData = SceneManager.SceneForNewObjects();
                 World.objects.Add(this);
             }
         }

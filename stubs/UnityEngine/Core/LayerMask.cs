@@ -24,29 +24,17 @@ namespace UnityEngine
 
         public int value
         {
-            get { return m_Mask; }
-            set { m_Mask = value; }
+            get => m_Mask;
+            set => m_Mask = value;
         }
 
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.m_Mask;
-        }
+        public static implicit operator int(LayerMask mask) => mask.m_Mask;
 
-        public static implicit operator LayerMask(int intVal)
-        {
-            return new LayerMask { m_Mask = intVal };
-        }
+        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
-        public static int NameToLayer(string layerName)
-        {
-            return Array.IndexOf(names, layerName);
-        }
+        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
 
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        }
+        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
 
         public static int GetMask(params string[] layerNames)
         {

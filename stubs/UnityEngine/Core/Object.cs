@@ -84,7 +84,7 @@ namespace UnityEngine
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (!IsNull(go))
             {
-                go.transform.root.gameObject.sceneData = World.DontDestroyScene;
+                go.transform.root.gameObject.sceneData = SceneManagement.SceneManager.DontDestroyScene;
             }
         }
 

@@ -6,10 +6,7 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 
         public static ScriptableObject CreateInstance(Type type)
         {
@@ -34,29 +31,14 @@ namespace UnityEngine
         {
         }
 
-        public TextAsset(string text)
-        {
-            data = Encoding.UTF8.GetBytes(text);
-        }
+        public TextAsset(string text) => data = Encoding.UTF8.GetBytes(text);
 
-        internal TextAsset(byte[] bytes)
-        {
-            data = bytes;
-        }
+        internal TextAsset(byte[] bytes) => data = bytes;
 
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
-        }
+        public string text => Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
 
-        public byte[] bytes
-        {
-            get { return data; }
-        }
+        public byte[] bytes => data;
 
-        public override string ToString()
-        {
-            return text;
-        }
+        public override string ToString() => text;
     }
 }

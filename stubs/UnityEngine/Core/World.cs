@@ -1,7 +1,6 @@
 // Stand-in for the engine's object world: live objects, activation (Awake/OnEnable/OnDisable), destruction, timers.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -24,16 +23,6 @@ namespace UnityEngine
 
         // While above zero (scene building, cloning), new components get no Awake/OnEnable yet.
         internal static int suspend;
-
-        internal static SceneData DontDestroyScene
-        {
-            get { return SceneManager.DontDestroyScene; }
-        }
-
-        internal static SceneData SceneForNewObjects()
-        {
-            return SceneManager.SceneForNewObjects();
-        }
 
         internal static void Clear()
         {
