@@ -87,6 +87,7 @@ public static class Scenes
             slotObj.GetComponent<Button>().onClick.AddListener(() => CanvasHelperMainMenu.Instance.LoadGameSlot(num));
         }
         menu.FistSelectedObject = slots.transform.GetChild(0).gameObject;
+        Btn("btnBack", Panel("pnlOptions", canvas.transform), menu.FnBack);
         menu.breadcrumbs = Text("breadcrumbs", canvas.transform);
         menu.LoadingCanvas = Make("Loading", null).AddComponent<CanvasGroup>();
         menu.Fader = Make("Fader", null).AddComponent<CanvasGroup>();
@@ -100,8 +101,8 @@ public static class Scenes
         Managers();
         var fx = Make("FXManager", null).AddComponent<FXManager>();
         fx.tag = "FXManager";
-        fx.fxJumpLandLeaves = Template("fxJumpLandLeaves", fx.transform);
-        fx.fxJumpLandSmoke = Template("fxJumpLandSmoke", fx.transform);
+        fx.fxJumpLandLeaves = Resources.Load<GameObject>("Prefabs/FX/fxJumpLandLeaves");
+        fx.fxJumpLandSmoke = Resources.Load<GameObject>("Prefabs/FX/fxJumpLandSmoke");
         fx.fxDie = Template("fxDie", fx.transform);
         fx.fxRespawn = Template("fxRespawn", fx.transform);
 
@@ -110,7 +111,7 @@ public static class Scenes
         cam.transform.position = new Vector3(0, 0, -10);
 
         Make("SaveGameData", null, typeof(SaveGameData));
-        var camManager = Make("CameraManager", null, typeof(Animator)).AddComponent<CameraManager>();
+        var camManager = Make("CameraManager", null, typeof(Animator), typeof(Cinemachine.CinemachineImpulseSource)).AddComponent<CameraManager>();
         camManager.CameraTotem = Make("CameraTotem", null);
 
         var ui = Make("UICanvas", null).AddComponent<UIManager>();
@@ -131,10 +132,48 @@ public static class Scenes
         helper.txtChapterText = Text("txtChapterText", helper.ChapterBox.transform);
         helper.DialogBox = Group("DialogBox", canvas.transform);
         helper.MessagesBox = Group("MessagesBox", canvas.transform);
+        helper.PostVolume = Make("PostVolume", canvas.transform).AddComponent<UnityEngine.Rendering.Volume>();
+        helper.pnlRescuedSouls = Make("pnlRescuedSouls", canvas.transform);
+        helper.breadcrumbs = Text("breadcrumbs", canvas.transform);
+        helper.pnlRescuedSoulsPerChapterPrefab = Resources.Load<GameObject>("Prefabs/CanvasSouls/pnlRescuedSoulsPerChapter");
+        ui.DialogBoxCanvas = Group("DialogBoxCanvas", ui.transform);
+        ui.DialogBoxAnimator = ui.DialogBoxCanvas.gameObject.AddComponent<Animator>();
+        ui.charNameText = Text("charNameText", ui.DialogBoxCanvas.transform);
+        ui.dialogueLineText = Text("dialogueLineText", ui.DialogBoxCanvas.transform);
+        var overlay = Make("OverlayTextManager", ui.transform).AddComponent<OverlayTextManager>();
+        Set(overlay, "TextRight", Text("TextRight", overlay.transform));
+        Set(overlay, "TextEvil", Text("TextEvil", overlay.transform));
+        foreach (Transform text in overlay.transform)
+            text.gameObject.AddComponent<Febucci.UI.TextAnimatorPlayer>();
+        var momentum = Make("MomentumCamera", null).AddComponent<Cinemachine.CinemachineVirtualCamera>();
+        momentum.enabled = false;
+        Make("CutsceneManager", null).AddComponent<CutsceneManager>().MomentumCamera = momentum;
+        // The pause menu's screens, in SetState order: 0 pause, 1 settings, 2 controller settings.
+        Transform pause = Panel("pnlPause", helper.MainCanvas.transform);
+        Btn("btnResume", pause, helper.FnResumeGame);
+        Btn("btnSettings", pause, () => helper.SetState(1));
+        Btn("btnControls", pause, () => helper.ShowControllerSettings(2));
+        // Its label is named by its dictionary key: GameController.Awake translates it by name.
+        Text("lt_quit", Btn("btnQuit", pause, helper.QuitToMenu).transform, "Quit");
+        Btn("btnBack", Panel("pnlSettings", helper.MainCanvas.transform), helper.FnBack);
+        Btn("btnBack", Panel("pnlControls", helper.MainCanvas.transform), helper.FnBack);
 
         Make("GameController", null, typeof(GameController));
 
         BuildPlayer();
+    }
+
+    /// <summary>A menu screen: a CanvasGroup whose MenuPanelManager links its buttons.</summary>
+    static Transform Panel(string name, Transform parent)
+    {
+        return Make(name, parent, typeof(CanvasGroup), typeof(MenuPanelManager)).transform;
+    }
+
+    static Button Btn(string name, Transform parent, UnityEngine.Events.UnityAction click)
+    {
+        var button = Make(name, parent).AddComponent<Button>();
+        button.onClick.AddListener(click);
+        return button;
     }
 
     /// <summary>An inactive object that the scripts clone, as a prefab would be.</summary>
@@ -155,15 +194,26 @@ public static class Scenes
         body.mass = 4;
         body.gravityScale = 4;
         player.AddComponent<CapsuleCollider2D>().size = new Vector2(1, 2);
-        player.AddComponent<Animator>();
         player.AddComponent<PlayerInput>();
         player.AddComponent<playerRecorder>();
         player.AddComponent<inputRecorder>();
         var character = player.AddComponent<PlatformerCharacter2D>();
         character.PlayerMat = new Material(Shader.Find("Player"));
+        character.m_Anim = Make("Character", player.transform, typeof(Animator), typeof(PlayerAnimatorHelper)).GetComponent<Animator>();
+        character.PlayerSoul = Make("PlayerSoul", player.transform);
+        character.PlayerSoul.tag = "PlayerSoul";
+        character.PlayerSoul.layer = player.layer;
+        character.PlayerSoul.AddComponent<BoxCollider2D>().isTrigger = true;
+        character.PlayerSoul.AddComponent<soulscript>();
+        character.PlayerSoulParticles = Make("PlayerSoulParticles", player.transform);
+        character.PlayerSoulParticles.SetActive(false);
         character.StepPos = Make("StepPos", player.transform).transform;
         character.StepPos.localPosition = new Vector3(0, -1, 0);
         Set(character, "m_WhatIsGround", (LayerMask)LayerMask.GetMask("Default", "Terrain"));
+        Set(character, "m_WhatCanTouch", (LayerMask)LayerMask.GetMask("Default", "Terrain"));
+        character.FrictionMat = new PhysicsMaterial2D();
+        character.NoFrictionMat = new PhysicsMaterial2D { friction = 0 };
+        character.fxRainDrops = Make("fxRainDrops", player.transform).AddComponent<ParticleSystem>();
         player.AddComponent<characterControllerScript>();
         var actor = player.AddComponent<actorObject>();
         actor.timerText = Text("timerText", player.transform);

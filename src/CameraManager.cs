@@ -50,6 +50,7 @@ public class CameraManager : Singleton<CameraManager>
     void Awake()
     {
         // Awake runs before Start, so Camera.main must already exist here for resetFieldOfView.
+        _mainCamObj = Camera.main.gameObject;
         TotemCamFog(false);
         resetFieldOfView();
     }

@@ -386,6 +386,7 @@ public class actorObject : MonoBehaviour
                     SetPlayerState(PlayerState.Respawning);
                     
                     FXManager.Instance.PlayerDie(transform.position);
+                    GameController.Instance.NumberOfDeath++;
                     
                     playerInput.Rumble(.6f, .5f);
                     if (activeCheckpoint != null)

@@ -114,7 +114,7 @@ public class playerRecorder : MonoBehaviour
 
         if(GameController.Instance.GetCurrentGameState() == GameState.PlayingCutscene)
         {
-            CutsceneManager.Instance.Skip();
+            GameController.Instance.SkipCutscene();
         } else if (CantMove())
         {
             jumpPressed = false;

@@ -1,6 +1,5 @@
 // Stand-in for the FMOD Studio API (an audio engine): instances, buses and VCAs keep their state, no sound is made.
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using FMODUnity;
 

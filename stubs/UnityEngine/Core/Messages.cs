@@ -43,23 +43,17 @@ namespace UnityEngine
             return best;
         }
 
-        internal static bool Has(object target, string name)
-        {
-            return Find(target.GetType(), name, false) != null;
-        }
-
-        // Calls a message without argument; returns false when the target has no such method.
-        internal static bool Call(object target, string name)
+        // Engine messages (Awake, Update...): only a method without parameters.
+        internal static void Call(object target, string name)
         {
             MethodInfo m = Find(target.GetType(), name, false);
-            if (m == null)
+            if (m != null && m.GetParameters().Length == 0)
             {
-                return false;
+                Invoke(target, m, null);
             }
-            Invoke(target, m, null);
-            return true;
         }
 
+        // SendMessage: returns false when the target has no such method.
         internal static bool Send(object target, string name, object arg)
         {
             MethodInfo m = Find(target.GetType(), name, arg != null);

@@ -23,45 +23,19 @@ namespace UnityEngine.SceneManagement
     {
         readonly SceneData data;
 
-        internal Scene(SceneData data)
-        {
-            this.data = data;
-        }
+        internal Scene(SceneData data) => this.data = data;
 
-        internal SceneData Data
-        {
-            get { return data; }
-        }
+        internal SceneData Data => data;
 
-        public string name
-        {
-            get { return data?.name; }
-        }
+        public string name => data?.name;
 
-        public int buildIndex
-        {
-            get { return data != null ? data.buildIndex : -1; }
-        }
+        public int buildIndex => data != null ? data.buildIndex : -1;
 
-        public int handle
-        {
-            get { return data != null ? data.handle : 0; }
-        }
+        public int handle => data != null ? data.handle : 0;
 
-        public bool isLoaded
-        {
-            get { return data != null && data.loaded; }
-        }
+        public bool isLoaded => data != null && data.loaded;
 
-        public int rootCount
-        {
-            get { return Roots().Count(); }
-        }
-
-        public bool IsValid()
-        {
-            return data != null;
-        }
+        public bool IsValid() => data != null;
 
         IEnumerable<GameObject> Roots()
         {
@@ -69,10 +43,7 @@ namespace UnityEngine.SceneManagement
             return World.objects.Where(g => d != null && g.transform.parent == null && g.sceneData == d);
         }
 
-        public GameObject[] GetRootGameObjects()
-        {
-            return Roots().ToArray();
-        }
+        public GameObject[] GetRootGameObjects() => Roots().ToArray();
 
         public void GetRootGameObjects(List<GameObject> rootGameObjects)
         {
@@ -80,25 +51,13 @@ namespace UnityEngine.SceneManagement
             rootGameObjects.AddRange(Roots());
         }
 
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.data == b.data;
-        }
+        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
 
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.data != b.data;
-        }
+        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
 
-        public override bool Equals(object other)
-        {
-            return other is Scene s && s.data == data;
-        }
+        public override bool Equals(object other) => other is Scene s && s.data == data;
 
-        public override int GetHashCode()
-        {
-            return handle;
-        }
+        public override int GetHashCode() => handle;
     }
 
     public static class SceneManager
@@ -120,10 +79,7 @@ namespace UnityEngine.SceneManagement
         static SceneData dontDestroy;
         static int nextHandle;
 
-        internal static SceneData DontDestroyScene
-        {
-            get { return dontDestroy ?? (dontDestroy = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, handle = ++nextHandle }); }
-        }
+        internal static SceneData DontDestroyScene => dontDestroy ?? (dontDestroy = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, handle = ++nextHandle });
 
         internal static SceneData SceneForNewObjects()
         {
@@ -147,20 +103,11 @@ namespace UnityEngine.SceneManagement
             active = building = dontDestroy = null;
         }
 
-        public static int sceneCount
-        {
-            get { return loaded.Count; }
-        }
+        public static int sceneCount => loaded.Count;
 
-        public static int sceneCountInBuildSettings
-        {
-            get { return registered.Count; }
-        }
+        public static int sceneCountInBuildSettings => registered.Count;
 
-        public static Scene GetActiveScene()
-        {
-            return new Scene(active);
-        }
+        public static Scene GetActiveScene() => new Scene(active);
 
         public static bool SetActiveScene(Scene scene)
         {
@@ -172,20 +119,11 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(loaded[index]);
-        }
+        public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
 
-        public static Scene GetSceneByName(string name)
-        {
-            return new Scene(loaded.FirstOrDefault(s => s.name == name));
-        }
+        public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(s => s.name == name));
 
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            return new Scene(loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
-        }
+        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
         {
@@ -207,15 +145,9 @@ namespace UnityEngine.SceneManagement
             Request(NameOf(sceneBuildIndex), sceneBuildIndex, mode, !Engine.InFrame);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            return Request(sceneName, registered.FindIndex(p => p.Key == sceneName), mode, false);
-        }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Request(sceneName, registered.FindIndex(p => p.Key == sceneName), mode, false);
 
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            return Request(NameOf(sceneBuildIndex), sceneBuildIndex, mode, false);
-        }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Request(NameOf(sceneBuildIndex), sceneBuildIndex, mode, false);
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
@@ -228,20 +160,9 @@ namespace UnityEngine.SceneManagement
             return p.op;
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            return UnloadSceneAsync(GetSceneByName(sceneName));
-        }
+        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
 
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-        {
-            return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
-        }
-
-        static string NameOf(int index)
-        {
-            return index >= 0 && index < registered.Count ? registered[index].Key : null;
-        }
+        static string NameOf(int index) => index >= 0 && index < registered.Count ? registered[index].Key : null;
 
         static AsyncOperation Request(string name, int index, LoadSceneMode mode, bool now)
         {

@@ -128,16 +128,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb)
-        {
-            foreach (Coroutine co in coroutines)
-            {
-                if (co.owner == mb)
-                {
-                    co.done = true;
-                }
-            }
-        }
+        internal static void StopCoroutines(MonoBehaviour mb) => coroutines.ForEach(co => co.done |= co.owner == mb);
 
         // ---- Per-frame messages ----
 
