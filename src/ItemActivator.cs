@@ -390,6 +390,7 @@ public class ItemActivator : MonoBehaviour
                 // AlwaysOn tracks ignore the switch.
                 case ActivationBehaviour.AlwaysOn:
                     break;
+                case ActivationBehaviour.DependsOnTrigger:
                 case ActivationBehaviour.OnOff:
                     // OnOff toggles on every call whatever the status, so tracks stay in step only
                     // if activate alternates true and false.

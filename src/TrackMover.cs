@@ -84,7 +84,7 @@ public class TrackMover : MonoBehaviour
         // Preview copies share the moving object's look, so they are destroyed before play starts.
         this.ClearPreviewSteps();
         this.setStartPosition();
-        this.lastPosition = MovingGO.transform.position;
+        this.lastPosition = MovingGO.transform.localPosition;
         // Requires at least one node; an empty list makes maxIndex -1 and the node lookup below
         // throws.
         this.maxIndex = this._trackObj.nodes.Count - 1;

@@ -3,25 +3,25 @@ using System.Linq;
 using FMOD.Studio;
 using FMODUnity;
 using UnityEngine;
-using UnityEngine.Rendering.Universal;
 using UnityEngine.EventSystems;
+using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Volume and graphics settings, the pause menu, music zones, chapter titles, menu sounds.</summary>
+/// <summary>Volume and graphics settings, the pause menu, music zones, chapter titles, menu and dialogue sounds.</summary>
 public class AudioSettingsTests
 {
-    static EventRecord Last(string path)
-    {
-        return RuntimeManager.Instances.LastOrDefault(i => i.Path == path);
-    }
+    const string Master = "vca:/vca_master", MenuTheme = "event:/music/menu/mus_menu_maintheme_loop", PauseAmb = "event:/music/menu/amb_menu_void";
 
-    static bool Playing(string path)
-    {
-        var e = Last(path);
-        return e != null && e.State == PLAYBACK_STATE.PLAYING;
-    }
+    static EventRecord Last(string path) => RuntimeManager.Instances.LastOrDefault(i => i.Path == path);
+    static bool Playing(string path) => Last(path)?.State == PLAYBACK_STATE.PLAYING;
+    static int Shots(string path) => RuntimeManager.OneShots.Count(e => e.Path == path);
+    static EventReference Ev(string path) => new EventReference { Path = path };
+    static string Label(Component c) => c.GetComponentInChildren<TMPro.TextMeshProUGUI>().text;
+    static string Selected => EventSystem.current.currentSelectedGameObject.name;
+    static float Alpha(string panel) => GameObject.Find(panel).GetComponent<CanvasGroup>().alpha;
+    static (int, int) ScreenSize => (UnityEngine.Screen.width, UnityEngine.Screen.height);
 
     static float Vca(string path)
     {
@@ -35,31 +35,14 @@ public class AudioSettingsTests
         return p;
     }
 
-    static GameObject Find(string path)
-    {
-        string[] parts = path.Split('/');
-        var go = GameObject.Find(parts[0]);
-        return parts.Length > 1 ? go.transform.Find(parts[1]).gameObject : go;
-    }
-
-    /// <summary>Selects the button, as navigating to it does, and submits it.</summary>
+    /// <summary>Selects the button (panel/button), as navigating to it does, and submits it.</summary>
     static void Click(string path)
     {
-        EventSystem.current.SetSelectedGameObject(Find(path));
-        Find(path).GetComponent<Button>().onClick.Invoke();
+        string[] p = path.Split('/');
+        GameObject button = GameObject.Find(p[0]).transform.Find(p[1]).gameObject;
+        EventSystem.current.SetSelectedGameObject(button);
+        button.GetComponent<Button>().onClick.Invoke();
         Engine.Run(1f);
-    }
-
-    static CanvasGroup Screen(string name)
-    {
-        return Find(name).GetComponent<CanvasGroup>();
-    }
-
-    static GameObject Selected => EventSystem.current.currentSelectedGameObject;
-
-    static int Shots(string path)
-    {
-        return RuntimeManager.OneShots.Count(e => e.Path == path);
     }
 
     static void Tap(string action)
@@ -70,69 +53,35 @@ public class AudioSettingsTests
         Engine.Run(1f);
     }
 
-    static GameObject Trigger<T>(string name, float x) where T : Component
+    static void Walk(float seconds)
+    {
+        Engine.Hold("MoveHorizontal", new Vector2(1, 0));
+        Engine.Run(seconds);
+        Engine.Hold("MoveHorizontal", Vector2.zero);
+        Engine.Run(2.5f);
+    }
+
+    static T Trigger<T>(string name, float x) where T : Component
     {
         var go = Scenes.Make(name, null);
         go.transform.position = new Vector3(x, 1, 0);
         var box = go.AddComponent<BoxCollider2D>();
         box.size = new Vector2(2, 4);
         box.isTrigger = true;
-        go.AddComponent<T>();
-        return go;
+        return go.AddComponent<T>();
     }
 
     static Slider Volume(AudioBus bus)
     {
-        var go = Scenes.Make("sld" + bus, null, typeof(Slider));
-        var vol = go.AddComponent<srcFXVolume>();
+        var vol = Scenes.Make("sld" + bus, null, typeof(Slider)).AddComponent<srcFXVolume>();
         vol.SoundType = bus;
-        vol.txtVol = Scenes.Text("txtVol", go.transform);
+        vol.txtVol = Scenes.Text("txtVol", vol.transform);
         Engine.Tick();
-        return go.GetComponent<Slider>();
-    }
-
-    const string Master = "vca:/vca_master", MenuTheme = "event:/music/menu/mus_menu_maintheme_loop";
-
-    [Fact]
-    public void MenuPausesTimeAndAudioAndTheResumeButtonResumes()
-    {
-        actorObject player = Play.NewGame();
-
-        Engine.Press("Menu");
-        Engine.Tick();
-        Engine.Release("Menu");
-        Engine.Run(1f);
-
-        Assert.True(GameController.Instance.gamePaused);
-        Assert.Equal(0f, Time.timeScale);
-        Assert.True(BusPaused("bus:/sfxInGame") && BusPaused("bus:/musicInGame"));
-        Assert.True(Playing("event:/music/menu/amb_menu_void"));
-        Assert.Equal(0f, UIManager.Instance.DialogBoxCanvas.alpha);
-        Assert.Equal(1f, Screen("pnlPause").alpha);
-        Assert.Equal("btnResume", Selected.name);
-
-        Click("pnlPause/btnSettings");
-        Assert.Equal(0f, Screen("pnlPause").alpha);
-        Assert.Equal(1f, Screen("pnlSettings").alpha);
-        Click("pnlSettings/btnBack");
-        Assert.Equal(1f, Screen("pnlPause").alpha);
-        Assert.Equal("btnSettings", Selected.name);
-
-        Click("pnlPause/btnResume");
-        Assert.False(GameController.Instance.gamePaused);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.False(BusPaused("bus:/sfxInGame"));
-        Assert.False(Playing("event:/music/menu/amb_menu_void"));
-        Assert.Equal(1f, UIManager.Instance.DialogBoxCanvas.alpha);
-        Assert.Equal(0f, Screen("pnlPause").alpha);
-        Engine.Hold("MoveHorizontal", new Vector2(1, 0));
-        Engine.Run(1f);
-        Assert.True(player.transform.position.x > 3f);
-        Assert.Empty(Engine.Exceptions);
+        return vol.GetComponent<Slider>();
     }
 
     [Fact]
-    public void VolumeSliderSetsItsBusAndSavesItAndMasterFadesInAfterTheLevelLoads()
+    public void VolumeSliderSetsAndSavesItsBusAndMasterFadesInAfterTheLevelLoads()
     {
         Play.Menu();
         Assert.Equal(0f, Vca(Master));
@@ -142,11 +91,11 @@ public class AudioSettingsTests
         master.value = 0.6f;
         Assert.Equal(0.6f, Vca(Master), 3);
         Assert.Equal(0.6f, PlayerPrefs.GetFloat("stnMaster"), 3);
-        Assert.Equal("60%", master.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal("60%", Label(master));
         Assert.Equal(1, Shots("event:/sfx/ui/sfx_ui_slide_up"));
 
         Program.StartSlot(1);
-        Console.WriteLine("fade " + Vca(Master));
+        Assert.InRange(Vca(Master), 0.05f, 0.55f);
         Engine.Run(5f);
         Assert.Equal(0.6f, Vca(Master), 2);
 
@@ -158,48 +107,47 @@ public class AudioSettingsTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    /// <summary>The resolution slider and the vsync and antialiasing buttons, with the URP camera data.</summary>
     static (Slider, Button, Button) Graphics()
     {
         Camera.main.gameObject.AddComponent<UniversalAdditionalCameraData>().antialiasing = AntialiasingMode.FastApproximateAntialiasing;
         Scenes.Make("ResolutionManager", null, typeof(ResolutionManager));
         var res = Scenes.Make("sldResolution", null, typeof(Slider)).AddComponent<srcResolution>();
         res.txtResolution = Scenes.Text("txtResolution", res.transform).gameObject;
-        var buttons = new Button[2];
+        var b = new Button[2];
         for (int i = 0; i < 2; i++)
         {
-            var b = Scenes.Make("btnGraphics" + i, null, typeof(Button)).AddComponent<srcResolutionButton>();
-            b.VSync = i == 0;
-            b.AntiAliasing = i == 1;
-            b.txtToggleIndicatorText = Scenes.Text("txt", b.transform);
-            buttons[i] = b.GetComponent<Button>();
+            var toggle = Scenes.Make("btn" + i, null, typeof(Button)).AddComponent<srcResolutionButton>();
+            toggle.VSync = i == 0;
+            toggle.AntiAliasing = i == 1;
+            toggle.txtToggleIndicatorText = Scenes.Text("txt", toggle.transform);
+            b[i] = toggle.GetComponent<Button>();
         }
         Engine.Run(0.2f);
-        return (res.GetComponent<Slider>(), buttons[0], buttons[1]);
+        return (res.GetComponent<Slider>(), b[0], b[1]);
     }
 
-    static string Label(Component c) => c.GetComponentInChildren<TMPro.TextMeshProUGUI>().text;
-
     [Fact]
-    public void GraphicsSettingsApplyDefaultsThenTheChosenOnesAreSavedAndAppliedOnTheNextStart()
+    public void GraphicsSettingsStartFromDefaultsAndTheChosenOnesAreSavedAndAppliedNextStart()
     {
         Play.Menu();
         var (slider, vsync, aa) = Graphics();
-        var camData = Camera.main.GetComponent<UniversalAdditionalCameraData>();
+        var cam = Camera.main.GetComponent<UniversalAdditionalCameraData>();
         Assert.Equal(0, QualitySettings.vSyncCount);
-        Assert.Equal(AntialiasingMode.FastApproximateAntialiasing, camData.antialiasing);
-        Assert.Equal((1400, 788, true), (UnityEngine.Screen.width, UnityEngine.Screen.height, UnityEngine.Screen.fullScreen));
+        Assert.Equal(AntialiasingMode.FastApproximateAntialiasing, cam.antialiasing);
+        Assert.Equal((1400, 788), ScreenSize);
         Assert.Equal((5f, 6f), (slider.value, slider.maxValue));
         Assert.Equal(LocManager.Instance.getKeyVal("lt_on"), Label(vsync));
 
         slider.value = 2;
-        Assert.Equal((960, 540), (UnityEngine.Screen.width, UnityEngine.Screen.height));
+        Assert.Equal((960, 540), ScreenSize);
+        Assert.True(UnityEngine.Screen.fullScreen);
         Assert.Equal("960 x 540", Label(slider));
-        Assert.Equal(2, PlayerPrefs.GetInt("ResolutionSet"));
         vsync.onClick.Invoke();
         aa.onClick.Invoke();
         Assert.Equal(1, QualitySettings.vSyncCount);
-        Assert.Equal(AntialiasingMode.None, camData.antialiasing);
-        Assert.Equal((1, 0), (PlayerPrefs.GetInt("Vsync"), PlayerPrefs.GetInt("AntialiasingMode")));
+        Assert.Equal(AntialiasingMode.None, cam.antialiasing);
+        Assert.Equal((2, 1, 0), (PlayerPrefs.GetInt("ResolutionSet"), PlayerPrefs.GetInt("Vsync"), PlayerPrefs.GetInt("AntialiasingMode")));
         Assert.Equal(LocManager.Instance.getKeyVal("lt_off"), Label(vsync));
         Assert.Equal(LocManager.Instance.getKeyVal("lt_on"), Label(aa));
 
@@ -207,147 +155,148 @@ public class AudioSettingsTests
         Engine.Tick();
         (slider, _, _) = Graphics();
         Assert.Equal(AntialiasingMode.None, Camera.main.GetComponent<UniversalAdditionalCameraData>().antialiasing);
-        Assert.Equal((960, 540), (UnityEngine.Screen.width, UnityEngine.Screen.height));
+        Assert.Equal((960, 540), ScreenSize);
         Assert.Equal(2f, slider.value);
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void PauseScreensGoForwardAndBackAndQuitStopsTheSoundsForTheMainMenu()
+    public void MenuPausesTimeAndAudioAndResumeButtonResumes()
+    {
+        actorObject player = Play.NewGame();
+        Tap("Menu");
+        Assert.True(GameController.Instance.gamePaused);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(BusPaused("bus:/sfxInGame") && BusPaused("bus:/musicInGame"));
+        Assert.True(Playing(PauseAmb));
+        Assert.Equal(1f, Vca(Master)); // the fade-in gives way to the saved level
+        Assert.Equal(0f, UIManager.Instance.DialogBoxCanvas.alpha);
+        Assert.Equal(1f, Alpha("pnlPause"));
+        Assert.Equal("btnResume", Selected);
+
+        Click("pnlPause/btnSettings");
+        Assert.Equal((0f, 1f), (Alpha("pnlPause"), Alpha("pnlSettings")));
+        Click("pnlSettings/btnBack");
+        Assert.Equal((1f, 0f), (Alpha("pnlPause"), Alpha("pnlSettings")));
+        Assert.Equal("btnSettings", Selected);
+
+        Click("pnlPause/btnResume");
+        Assert.False(GameController.Instance.gamePaused);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(BusPaused("bus:/sfxInGame"));
+        Assert.False(Playing(PauseAmb));
+        Assert.Equal((1f, 0f), (UIManager.Instance.DialogBoxCanvas.alpha, Alpha("pnlPause")));
+        Engine.Hold("MoveHorizontal", new Vector2(1, 0));
+        Engine.Run(1f);
+        Assert.True(player.transform.position.x > 3f);
+        Assert.Equal(1f, Vca(Master));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void PauseScreensLinkAndGoBackOnlyByBackOrDeviceLossAndQuitStopsTheSounds()
     {
         Play.NewGame();
         Tap("Menu");
-        var resume = Find("pnlPause/btnResume").GetComponent<Button>();
-        Assert.Equal("btnSettings", resume.navigation.selectOnDown.name);
-        Assert.Null(resume.navigation.selectOnUp);
-        Assert.Equal(1f, Vca(Master));
+        var resume = GameObject.Find("btnResume").GetComponent<Button>();
+        Assert.Equal(("btnSettings", null), (resume.navigation.selectOnDown.name, resume.navigation.selectOnUp));
 
         Click("pnlPause/btnControls");
-        Assert.Equal(1f, Screen("pnlControls").alpha);
+        Assert.Equal(1f, Alpha("pnlControls"));
         Tap("Menu");
-        Assert.Equal(1f, Screen("pnlControls").alpha);
+        Assert.Equal(1f, Alpha("pnlControls"));
         GameController.Instance.ActivePlayer.GetComponent<UnityEngine.InputSystem.PlayerInput>().LoseDevice();
         Engine.Run(1f);
-        Assert.Equal(0f, Screen("pnlControls").alpha);
-        Assert.Equal(1f, Screen("pnlPause").alpha);
-        Assert.Equal("btnControls", Selected.name);
+        Assert.Equal((0f, 1f), (Alpha("pnlControls"), Alpha("pnlPause")));
+        Assert.Equal("btnControls", Selected);
 
         Click("pnlPause/btnQuit");
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Assert.Equal(1f, Time.timeScale);
-        Assert.Equal(PLAYBACK_STATE.STOPPED, Last("event:/music/menu/amb_menu_void").State);
+        Assert.Equal(PLAYBACK_STATE.STOPPED, Last(PauseAmb).State);
         Assert.True(Playing(MenuTheme));
         Assert.Empty(Engine.Exceptions);
     }
 
-    static void Walk(float seconds)
-    {
-        Engine.Hold("MoveHorizontal", new Vector2(1, 0));
-        Engine.Run(seconds);
-        Engine.Hold("MoveHorizontal", Vector2.zero);
-        Engine.Run(2.5f);
-    }
-
-    static EventReference Ev(string path) => new EventReference { Path = path };
-
     [Fact]
     public void MusicZoneSwapsMusicSoundscapeAndParameterAndExitBringsThePreviousBack()
     {
-        actorObject player = Play.NewGame();
-        var soul = player.platformerController.PlayerSoul;
-        soul.tag = "PlayerSoul";
-        soul.layer = player.gameObject.layer;
-        soul.AddComponent<BoxCollider2D>().isTrigger = true;
-
-        var level = Trigger<MusicSetter>("LevelMusic", -50).GetComponent<MusicSetter>();
-        Scenes.Set(level, "StartActive", true);
-        Scenes.Set(level, "SetMusic", true);
-        Scenes.Set(level, "SetSoundscape", true);
+        Play.NewGame();
+        var level = Trigger<MusicSetter>("LevelMusic", -50);
+        foreach (string flag in new[] { "StartActive", "SetMusic", "SetSoundscape" })
+            Scenes.Set(level, flag, true);
         level.Music = Ev("event:/music/mus_forest");
-        level.Soundscape = Ev("event:/soundscape/amb_forest");
-        var cave = Trigger<MusicSetter>("CaveMusic", 5).GetComponent<MusicSetter>();
-        Scenes.Set(cave, "SetMusic", true);
-        Scenes.Set(cave, "SetSoundscape", true);
+        level.Soundscape = Ev("event:/amb/amb_forest");
+        var cave = Trigger<MusicSetter>("CaveMusic", 5);
+        foreach (string flag in new[] { "SetMusic", "SetSoundscape", "ResetGlobalParameterOnTriggerExit" })
+            Scenes.Set(cave, flag, true);
         cave.Music = Ev("event:/music/mus_cave");
         cave.MusicParameterName = AudioParameters.Tension;
         cave.MusicParameterVal = 1f;
         cave.ResetMusicOnTriggerExit = true;
-        cave.Soundscape = Ev("event:/soundscape/amb_cave");
+        cave.Soundscape = Ev("event:/amb/amb_cave");
         cave.SetGlobalParameter = true;
         cave.ParameterName = AudioParameters.Echo;
         cave.ParameterVal = 1f;
-        Scenes.Set(cave, "ResetGlobalParameterOnTriggerExit", true);
         Engine.Tick();
-        Console.WriteLine("DBG " + string.Join(",", RuntimeManager.Instances.Select(i => i.Path + ":" + i.State)) + " " + string.Join(";", Engine.Exceptions));
-        Assert.True(Playing("event:/music/mus_forest") && Playing("event:/soundscape/amb_forest"));
+        Assert.True(Playing("event:/music/mus_forest") && Playing("event:/amb/amb_forest"));
 
         Walk(0.9f);
-        Console.WriteLine("DBG2 " + string.Join(",", RuntimeManager.Instances.Select(i => i.Path + ":" + i.State)) + " " + player.transform.position+ string.Join(";", Engine.Exceptions));
-        Assert.True(Playing("event:/music/mus_cave") && Playing("event:/soundscape/amb_cave"));
-        Assert.False(Playing("event:/music/mus_forest") || Playing("event:/soundscape/amb_forest"));
+        Assert.True(Playing("event:/music/mus_cave") && Playing("event:/amb/amb_cave"));
+        Assert.False(Playing("event:/music/mus_forest") || Playing("event:/amb/amb_forest"));
         Assert.InRange(Last("event:/music/mus_cave").Parameters["Tension"], 0.98f, 1f);
         Assert.InRange(RuntimeManager.GlobalParameters["Echo"], 0.98f, 1f);
-        Assert.Equal("event:/music/mus_cave", GameController.Instance.MainMusicGameplay);
-        Assert.Equal("event:/soundscape/amb_cave", GameController.Instance.Soundscape);
+        Assert.Equal(("event:/music/mus_cave", "event:/amb/amb_cave"), (GameController.Instance.MainMusicGameplay, GameController.Instance.Soundscape));
 
         Walk(1f);
-        Console.WriteLine("DBG3 " + string.Join(",", RuntimeManager.Instances.Select(i => i.Path + ":" + i.State)) + " " + player.transform.position+ string.Join(";", Engine.Exceptions));
-        Assert.True(Playing("event:/music/mus_forest"));
+        Assert.True(Playing("event:/music/mus_forest") && Playing("event:/amb/amb_cave"));
         Assert.False(Playing("event:/music/mus_cave"));
-        Assert.True(Playing("event:/soundscape/amb_cave"));
         Assert.InRange(RuntimeManager.GlobalParameters["Echo"], 0f, 0.02f);
         Assert.Equal("event:/music/mus_forest", GameController.Instance.MainMusicGameplay);
         Assert.Empty(Engine.Exceptions);
-    }
-
-    static ChapterTitle Title(string music)
-    {
-        var title = Trigger<ChapterTitle>("ChapterTitle", 0).GetComponent<ChapterTitle>();
-        Scenes.Set(title, "Event", Ev(music));
-        Scenes.Set(title, "RelevantCollidersTags", new[] { RelevantTags.Player });
-        return title;
     }
 
     [Fact]
     public void ChapterTitleShowsTheCardWithItsMusicAndHidesItWhenTheMusicEnds()
     {
         Play.NewGame();
+        Trigger<ChapterStuff>("Chapter", 0).Chapter = Resources.Load<GameChapter>("Chapters/1");
+        var title = Trigger<ChapterTitle>("ChapterTitle", 0);
+        Scenes.Set(title, "Event", Ev("event:/music/mus_title"));
+        Scenes.Set(title, "RelevantCollidersTags", new[] { RelevantTags.Player });
         RuntimeManager.SetEventLength("event:/music/mus_title", 0.5f);
-        Title("event:/music/mus_title");
         Engine.Run(1.2f);
-        Console.WriteLine("DBG " + string.Join(",", RuntimeManager.Instances.Select(i => i.Path + ":" + i.State)) + " " + GameController.Instance.ActivePlayer.transform.position + string.Join(";", Engine.Exceptions));
         Assert.True(Playing("event:/music/mus_title"));
 
         Engine.Run(3f);
-        Console.WriteLine("DBG2 " + Last("event:/music/mus_title").State + " " + CanvasHelper.Instance.ChapterBox.alpha + " " + CanvasHelper.Instance.txtChapterText.text);
         var loc = LocManager.Instance;
         Assert.Equal("<size=40>- " + loc.getKeyVal("lt_chapterText") + " 1 -</size>\n" + loc.getKeyVal("lt_chapter_prologue"),
             CanvasHelper.Instance.txtChapterText.text);
         Assert.Equal(1f, CanvasHelper.Instance.ChapterBox.alpha);
         Assert.False(Playing("event:/music/mus_title"));
-        Engine.Run(6.5f);
+        Engine.Run(6.5f); // the card stays 7 s once shown, unless its music ended first
         Assert.Equal(0f, CanvasHelper.Instance.ChapterBox.alpha);
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void MenuPlaysItsMusicAndUISoundsAndStopsTheMusicWhenAGameStarts()
+    public void MainMenuPlaysItsMusicAndUISoundsAndStopsTheMusicWhenAGameStarts()
     {
         Play.Menu();
         Assert.True(Playing(MenuTheme));
         int moves = Shots("event:/sfx/ui/sfx_ui_slide_down");
-        EventSystem.current.SetSelectedGameObject(Find("pnlSlots/Slot2"));
+        EventSystem.current.SetSelectedGameObject(GameObject.Find("Slot2"));
         Engine.Tick();
         Assert.Equal(moves + 1, Shots("event:/sfx/ui/sfx_ui_slide_down"));
 
         CanvasHelperMainMenu.Instance.SetState(1);
         Engine.Run(1f);
         Assert.Equal(1, Shots("event:/sfx/ui/sfx_ui_click"));
-        Assert.Equal((0f, 1f), (Screen("pnlSlots").alpha, Screen("pnlOptions").alpha));
-        Assert.Equal("btnBack", Selected.name);
+        Assert.Equal((0f, 1f), (Alpha("pnlSlots"), Alpha("pnlOptions")));
+        Assert.Equal("btnBack", Selected);
         Click("pnlOptions/btnBack");
-        Assert.Equal((1f, 0f), (Screen("pnlSlots").alpha, Screen("pnlOptions").alpha));
-        Assert.Equal("Slot2", Selected.name);
+        Assert.Equal((1f, 0f), (Alpha("pnlSlots"), Alpha("pnlOptions")));
+        Assert.Equal("Slot2", Selected);
 
         Program.StartSlot(1);
         Assert.False(Playing(MenuTheme));
@@ -355,12 +304,11 @@ public class AudioSettingsTests
     }
 
     [Fact]
-    public void ProgrammerSoundsPlayTheKeyedDialogueAndFreeItsSoundWhenItEnds()
+    public void ProgrammerSoundsPlayTheKeyedDialogueAndFreeTheSoundWhenItEnds()
     {
         Engine.Reset();
         RuntimeManager.SetEventLength("event:/dialogue/programmer", 1f);
-        var go = Scenes.Make("Dialogue", null);
-        var script = go.AddComponent(Type.GetType("ScriptUsageProgrammerSounds, Game"));
+        var script = Scenes.Make("Dialogue", null).AddComponent(Type.GetType("ScriptUsageProgrammerSounds, Game"));
         Scenes.Set(script, "eventName", Ev("event:/dialogue/programmer"));
         Engine.Tick();
         Input.SetKey(KeyCode.Alpha2, true);

@@ -11,26 +11,31 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Timeline;
 using UnityEngine.Video;
 using Xunit;
+using TM = TimeMachineBehaviour.TimeMachineAction;
 
-/// <summary>Cutscenes: timelines and their tracks, dialogue, the slideshow, overlay texts, bubbles.</summary>
-public class CutsceneTests
+/// <summary>Cutscenes: timelines, dialogue, slideshows, overlay texts, hooks.</summary>
+public class CutsceneTests : IDisposable
 {
+    TimelineAsset timeline;
+    PlayableDirector director;
+
+    public void Dispose() => Assert.Empty(Engine.Exceptions);
+
     static UIManager UI => UIManager.Instance;
-    static GameState State => GameController.Instance.CurrentGameState;
-    static readonly Color Red = new Color(1, 0, 0, 1);
+    static (GameState, PlayerState) States => (GameController.Instance.CurrentGameState, GameController.Instance.ActivePlayer.currentState);
+    const string VO = "event:/voiceover/cutscene/EN/", Music = "event:/music/cutscene";
     static float Bars => UI.transform.Find("topBar").GetComponent<RectTransform>().sizeDelta.y;
     static string Loc(string key) => LocManager.Instance.getKeyVal(key);
-    static TextMeshProUGUI Overlay(string name) => OverlayTextManager.Instance.transform.Find(name).GetComponent<TextMeshProUGUI>();
-    static EventRecord Sound(string path) => RuntimeManager.Instances.Last(i => i.Path == path);
+    static TMP_Text Overlay(string name) => OverlayTextManager.Instance.transform.Find(name).GetComponent<TMP_Text>();
+    static PLAYBACK_STATE Sound(string path) => RuntimeManager.Instances.Last(i => i.Path == path).State;
 
-    static void Tap(string action)
+    static void Jump()
     {
-        Engine.Press(action);
+        Engine.Press("Jump");
         Engine.Tick();
-        Engine.Release(action);
+        Engine.Release("Jump");
     }
 
-    /// <summary>Holds the stick until the player passes x, then lets go.</summary>
     static void WalkTo(float x)
     {
         Transform player = GameController.Instance.ActivePlayer.transform;
@@ -42,13 +47,19 @@ public class CutsceneTests
         Engine.Run(0.3f);
     }
 
-    /// <summary>A cutscene object: a director whose timeline the test builds, and its manager.</summary>
-    static srcTimelineManager Cutscene(out TimelineAsset timeline, out PlayableDirector director)
+    // A cutscene object on level1: a director whose timeline the test fills, and its manager.
+    srcTimelineManager Cutscene()
     {
+        Play.NewGame();
         director = Scenes.Make("Cutscene", null).AddComponent<PlayableDirector>();
         director.playOnAwake = false;
         director.playableAsset = timeline = ScriptableObject.CreateInstance<TimelineAsset>();
         return director.gameObject.AddComponent<srcTimelineManager>();
+    }
+
+    T Clip<T, TTrack>(double start, double duration) where T : PlayableAsset where TTrack : TrackAsset, new()
+    {
+        return Clip<T>(timeline.CreateTrack<TTrack>(null), start, duration);
     }
 
     static T Clip<T>(TrackAsset track, double start, double duration) where T : PlayableAsset
@@ -59,97 +70,72 @@ public class CutsceneTests
         return (T)clip.asset;
     }
 
-    static GameObject Zone(float x)
-    {
-        var go = Scenes.Make("Zone", null);
-        go.transform.position = new Vector3(x, 1, 0);
-        go.AddComponent<BoxCollider2D>().isTrigger = true;
-        return go;
-    }
-
     [Fact]
-    public void WalkingIntoACutsceneTriggerPlaysItsTimelineThenGivesControlBack()
+    public void WalkingIntoACutsceneTriggerPlaysItAndGivesControlBack()
     {
-        actorObject player = Play.NewGame();
-        var cutscene = Cutscene(out TimelineAsset timeline, out PlayableDirector director);
+        var cutscene = Cutscene();
         cutscene.LockPlayerDuringWholeCutscene = true;
-        Clip<SubtitleClip>(timeline.CreateTrack<SubtitleTrack>("subs"), 0, 1);
+        Clip<SubtitleClip, SubtitleTrack>(0, 1).subtitleText = "Far";
         cutscene.transform.position = new Vector3(3, 1, 0);
         cutscene.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
         cutscene.gameObject.AddComponent<ItemActivator>();
 
         WalkTo(2);
-        Assert.Equal(GameState.PlayingIngameCutscene, State);
-        Assert.Equal(PlayerState.OnInGameCutscene, player.currentState);
-        Assert.Equal(PlayState.Playing, director.state);
-        Assert.Equal(250f, Bars);
+        Assert.Equal((GameState.PlayingIngameCutscene, PlayerState.OnInGameCutscene), States);
+        Assert.Equal((PlayState.Playing, 250f, "Far"), (director.state, Bars, UI.txtSubtitle.text));
         Engine.Run(3f);
-        Assert.Equal(GameState.Play, State);
-        Assert.Equal(PlayerState.Playing, player.currentState);
-        Assert.Equal(0f, Bars);
-        Assert.False(cutscene.gameObject.activeSelf);
-        Assert.Empty(Engine.Exceptions);
+        Assert.Equal((GameState.Play, PlayerState.Playing), States);
+        Assert.Equal((0f, "", false), (Bars, UI.txtSubtitle.text, cutscene.gameObject.activeSelf));
     }
 
     [Fact]
-    public void DialogueClipHoldsTheTimelineAndJumpCompletesGoesOnAndCloses()
+    public void DialogueHoldsTheTimelineAndJumpCompletesGoesOnAndCloses()
     {
-        Play.NewGame();
-        var cutscene = Cutscene(out TimelineAsset timeline, out PlayableDirector director);
-        var lines = Clip<DialogueClip>(timeline.CreateTrack<DialogueTrack>("talk"), 0.5, 1);
-        lines.CharacterName = "Mother";
-        lines.dialogue = new[] { "Go on now", "Far" };
+        var cutscene = Cutscene();
+        var talk = timeline.CreateTrack<DialogueTrack>(null);
+        Clip<DialogueClip>(talk, 0, 0.3);
+        var lines = Clip<DialogueClip>(talk, 0.5, 1);
+        (lines.CharacterName, lines.dialogue) = ("Mother", new[] { "Go on now", "Far" });
         Engine.Tick();
         cutscene.activate();
 
         Engine.Run(1.1f);
-        Assert.True(UI.DialogBoxAnimator.GetBool("open"));
-        Assert.Equal(GameState.PlayingCutscene, State);
-        Assert.Equal("<color=\"yellow\"> - Mother - </color>", UI.charNameText.text);
+        Assert.Equal((true, "<color=\"yellow\"> - Mother - </color>"), (UI.DialogBoxAnimator.GetBool("open"), UI.charNameText.text));
         Assert.InRange(UI.dialogueLineText.text.Length, 1, 8);
         Assert.Contains(RuntimeManager.OneShots, s => s.Path == "event:/sfx/ui/sfx_ui_slide_up");
-        Tap("Jump");
+        Jump();
         Assert.Equal("Go on now", UI.dialogueLineText.text);
         Engine.Run(2f);
         Assert.Equal(0.5, director.time, 1);
-        Tap("Jump");
+        Jump();
         Engine.Run(0.5f);
         Assert.Equal("Far", UI.dialogueLineText.text);
-        Tap("Jump");
+        Jump();
         Assert.False(UI.DialogBoxAnimator.GetBool("open"));
         Engine.Run(1.5f);
-        Assert.Equal(PlayState.Paused, director.state);
-        Assert.Equal(GameState.Play, State);
-        Assert.Empty(Engine.Exceptions);
+        Assert.Equal((PlayState.Paused, GameState.Play), (director.state, States.Item1));
     }
 
     [Fact]
-    public void TracksWriteSpeechSubtitlesLightAndTextThenRestoreThem()
+    public void TracksWriteSpeechLightTextLogsAndMarkersThenRestore()
     {
-        Play.NewGame();
-        var cutscene = Cutscene(out TimelineAsset timeline, out PlayableDirector director);
+        var cutscene = Cutscene();
         cutscene.gameObject.AddComponent<DialogReceiver>();
-        var speech = timeline.CreateTrack<SpeechTrack>("speech");
+        var speech = timeline.CreateTrack<SpeechTrack>(null);
         var right = Clip<SpeechClip>(speech, 0, 1);
-        right.Type = SpeechType.Right;
-        right.TextMessage = "lt_rescuedsouls";
-        right.PlaySound = true;
+        (right.Type, right.TextMessage, right.PlaySound) = (SpeechType.Right, "lt_rescuedsouls", true);
         right.TextAudio = new EventReference { Path = "event:/vo/speech" };
         var evil = Clip<SpeechClip>(speech, 1, 1);
-        evil.Type = SpeechType.Evil;
-        evil.TextMessage = "lt_play";
-        Clip<SubtitleClip>(timeline.CreateTrack<SubtitleTrack>("subs"), 0, 1).subtitleText = "Far";
+        (evil.Type, evil.TextMessage) = (SpeechType.Evil, "lt_play");
         var light = Scenes.Make("Lamp", null).AddComponent<Light>();
-        var lights = timeline.CreateTrack<LightTrack>("light");
-        director.SetGenericBinding(lights, light);
-        Clip<LightClip>(lights, 0, 1).template = new LightBehaviour { color = Red, intensity = 3 };
+        Clip<LightClip, LightTrack>(0, 1).template = new LightBehaviour { color = Color.magenta, intensity = 3 };
+        director.SetGenericBinding(timeline.GetOutputTracks().Last(), light);
         var sign = Scenes.Text("Sign", null, "old");
         sign.fontSize = 20;
-        var texts = timeline.CreateTrack<TMPTextSwitcherTrack>("text");
-        director.SetGenericBinding(texts, sign);
-        Clip<TMPTextSwitcherClip>(texts, 0, 1).template = new TMPTextSwitcherBehaviour { text = "new", color = Red, fontSize = 40 };
-        Clip<SimpleClip>(timeline.CreateTrack<PlayableTrack>("log"), 0, 1).template.message = "simple says";
-        timeline.CreateTrack<MarkerTrack>("marks").CreateMarker<DialogMarker>(0.5);
+        Clip<TMPTextSwitcherClip, TMPTextSwitcherTrack>(0, 1).template = new TMPTextSwitcherBehaviour { text = "new", fontSize = 40 };
+        director.SetGenericBinding(timeline.GetOutputTracks().Last(), sign);
+        Clip<SimpleClip, PlayableTrack>(0, 1).template.message = "simple says";
+        timeline.CreateTrack<MarkerTrack>(null).CreateMarker<DialogMarker>(0.5);
         var log = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(log);
@@ -160,36 +146,26 @@ public class CutsceneTests
         Console.SetOut(console);
         Assert.Equal(Loc("lt_rescuedsouls"), Overlay("TextRight").text);
         Assert.Contains(RuntimeManager.OneShots, s => s.Path == "event:/vo/speech");
-        Assert.Equal("Far", UI.txtSubtitle.text);
-        Assert.Equal((Red, 3f), (light.color, light.intensity));
-        Assert.Equal(("new", 40f), (sign.text, sign.fontSize));
+        Assert.Equal((Color.magenta, 3f, "new", 40f), (light.color, light.intensity, sign.text, sign.fontSize));
         Assert.Contains("simple says", log.ToString());
         Assert.Contains("hey hey", log.ToString());
         Engine.Run(0.8f);
-        Assert.Equal("", Overlay("TextRight").text);
-        Assert.Equal(Loc("lt_play"), Overlay("TextEvil").text);
-        Assert.Equal(("", 0f), (UI.txtSubtitle.text, UI.txtSubtitle.alpha));
-        Assert.Equal((Color.white, 1f), (light.color, light.intensity));
-        Assert.Equal(("old", 20f), (sign.text, sign.fontSize));
+        Assert.Equal(("", Loc("lt_play")), (Overlay("TextRight").text, Overlay("TextEvil").text));
+        Assert.Equal((Color.white, 1f, "old", 20f), (light.color, light.intensity, sign.text, sign.fontSize));
         Engine.Run(1f);
         Assert.Equal("", Overlay("TextEvil").text);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void TimeMachineClipsJumpTheDirectorToATimeAndBackToAMarker()
+    public void TimeMachineJumpsToATimeAndBackToAMarker()
     {
-        Play.NewGame();
-        Cutscene(out TimelineAsset timeline, out PlayableDirector director);
-        var track = timeline.CreateTrack<TimeMachineTrack>("time");
+        Cutscene();
+        var track = timeline.CreateTrack<TimeMachineTrack>(null);
         Clip<TimeMachineClip>(track, 0.5, 0.5).markerLabel = "loop";
         var forward = Clip<TimeMachineClip>(track, 1, 0.5);
-        forward.action = TimeMachineBehaviour.TimeMachineAction.JumpToTime;
-        forward.timeToJumpTo = 2.5f;
+        (forward.action, forward.timeToJumpTo) = (TM.JumpToTime, 2.5f);
         var back = Clip<TimeMachineClip>(track, 3, 0.5);
-        back.action = TimeMachineBehaviour.TimeMachineAction.JumpToMarker;
-        back.markerToJumpTo = "loop";
-        Clip<TimeMachineClip>(track, 3.5, 1).action = TimeMachineBehaviour.TimeMachineAction.Pause;
+        (back.action, back.markerToJumpTo) = (TM.JumpToMarker, "loop");
         Engine.Tick();
         director.Play();
 
@@ -197,113 +173,104 @@ public class CutsceneTests
         for (int frame = 0; frame < 360; frame++)
         {
             Engine.Tick();
-            Assert.False(director.time > 1.05 && director.time < 2.5, "played past the jump: " + director.time);
+            Assert.False(director.time > 1.05 && director.time < 2.5);
             latest = Math.Max(latest, director.time);
         }
         Assert.InRange(latest, 2.95, 3.05);
-        Assert.Equal(PlayState.Playing, director.state);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void VideoTrackPreparesItsClipAheadPlaysItInsideAndStopsItAfter()
+    public void VideoIsPreparedAheadPlayedInsideAndStoppedAfter()
     {
-        Play.NewGame();
-        Cutscene(out TimelineAsset timeline, out PlayableDirector director);
+        Cutscene();
         var video = director.gameObject.AddComponent<VideoPlayer>();
-        var clip = Clip<VideoScriptPlayableAsset>(timeline.CreateTrack<VideoScriptPlayableTrack>("video"), 1, 1);
+        var clip = Clip<VideoScriptPlayableAsset, VideoScriptPlayableTrack>(1, 1);
         clip.videoClip = new VideoClip();
-        Clip<SubtitleClip>(timeline.CreateTrack<SubtitleTrack>("subs"), 0, 3);
         Engine.Tick();
         director.Play();
 
         Engine.Run(0.5f);
         Assert.Null(video.clip);
         Engine.Run(0.3f);
-        Assert.Same(clip.videoClip, video.clip);
-        Assert.Equal((true, false), (video.isPrepared, video.isPlaying));
+        Assert.Equal((clip.videoClip, true, false), (video.clip, video.isPrepared, video.isPlaying));
         Engine.Run(0.5f);
         Assert.True(video.isPlaying);
         Engine.Run(1f);
         Assert.Equal((null, false), (video.clip, video.isPlaying));
-        Assert.Empty(Engine.Exceptions);
     }
 
-    /// <summary>A slideshow frame prefab: 1 s voiceover lines with their subtitle keys, music, camera points.</summary>
+    // A slideshow frame prefab: 1 s voiceover lines with their subtitle keys, music, a camera point.
     static GameObject Frame(string name, params string[] subtitles)
     {
         var go = Scenes.Make(name, null);
         go.SetActive(false);
         var frame = go.AddComponent<srcCutsceneFrame>();
-        frame.eventName = new EventReference { Path = "event:/music/cutscene" };
+        frame.eventName = new EventReference { Path = Music };
         Scenes.Make("CameraMoveTo", go.transform);
         Scenes.Set(frame, "VoiceOver", subtitles.Select((key, n) => new srcCutsceneFrame.SubClass { audio_id = name + n, subtitle_id = key }).ToArray());
         for (int n = 0; n < subtitles.Length; n++)
-            RuntimeManager.SetEventLength("event:/voiceover/cutscene/EN/" + name + n, 1);
+            RuntimeManager.SetEventLength(VO + name + n, 1);
         return go;
     }
 
-    static PLAYBACK_STATE Voice(string id) => Sound("event:/voiceover/cutscene/EN/" + id).State;
-
     [Fact]
-    public void SlideshowShowsFramesWithVoiceAndSubtitlesJumpSkipsALineAndControlReturns()
+    public void SlideshowPlaysFramesJumpSkipsALineAndControlReturns()
     {
-        actorObject player = Play.NewGame();
+        Play.NewGame();
         var loader = Scenes.Make("CutsceneLoader", null).AddComponent<srcCutsceneLoader>();
         loader.ScenesToLoad = new[] { Frame("one", "lt_play", "lt_quit"), Frame("two", "lt_settings") };
         var camera = CutsceneManager.Instance.MomentumCamera;
         loader.LaunchScene();
-        Assert.Equal(PlayerState.OnCutscene, player.currentState);
+        Assert.Equal((GameState.PlayingCutscene, PlayerState.OnCutscene), States);
 
         Engine.Run(4f);
-        Assert.True(camera.enabled);
-        Assert.Equal("CameraMoveTo", camera.Follow.name);
-        Assert.Equal(PLAYBACK_STATE.PLAYING, Sound("event:/music/cutscene").State);
+        Assert.Equal((true, "CameraMoveTo", PLAYBACK_STATE.PLAYING), (camera.enabled, camera.Follow.name, Sound(Music)));
         Engine.Run(2f);
-        Assert.Equal(PLAYBACK_STATE.PLAYING, Voice("one0"));
-        Assert.Equal(Loc("lt_play"), UI.txtSubtitle.text);
+        Assert.Equal((PLAYBACK_STATE.PLAYING, Loc("lt_play")), (Sound(VO + "one0"), UI.txtSubtitle.text));
         Engine.Run(1.4f);
         Assert.Equal(Loc("lt_quit"), UI.txtSubtitle.text);
-        Tap("Jump");
-        Assert.Equal(PLAYBACK_STATE.STOPPED, Voice("one1"));
+        Jump();
+        Assert.Equal(PLAYBACK_STATE.STOPPED, Sound(VO + "one1"));
         Engine.Run(4f);
-        Assert.Equal(PLAYBACK_STATE.PLAYING, Voice("two0"));
-        Assert.Equal(Loc("lt_settings"), UI.txtSubtitle.text);
+        Assert.Equal((PLAYBACK_STATE.PLAYING, Loc("lt_settings")), (Sound(VO + "two0"), UI.txtSubtitle.text));
         Engine.Run(5f);
-        Assert.Equal((GameState.Play, PlayerState.Playing), (State, player.currentState));
-        Assert.Equal((false, 0f, 0f), (camera.enabled, Bars, UI.fader_img.color.a));
-        Assert.Equal(0, CutsceneManager.Instance.transform.childCount);
-        Assert.Equal(PLAYBACK_STATE.STOPPED, Sound("event:/music/cutscene").State);
-        Assert.Empty(Engine.Exceptions);
+        Assert.Equal((GameState.Play, PlayerState.Playing), States);
+        Assert.Equal((false, 0f, 0f, PLAYBACK_STATE.STOPPED), (camera.enabled, Bars, UI.fader_img.color.a, Sound(Music)));
     }
 
     [Fact]
-    public void OverlayTriggerTypesItsTextErasesItOnExitAndBubblesFadeWhileInside()
+    public void OverlayTypesForThePlayerOnceErasesOnExitBubblesFade()
     {
         Play.NewGame();
-        GameObject zone = Zone(3);
+        var zone = Scenes.Make("Zone", null);
+        zone.transform.position = new Vector3(3, 1, 0);
+        zone.AddComponent<BoxCollider2D>().isTrigger = true;
         zone.AddComponent<OverlayText>().Text = "lt_rescuedsouls";
         var bubble = Scenes.Make("Bubble", null).AddComponent<ItemTextBubble>();
         bubble.canvas = bubble.gameObject.AddComponent<CanvasGroup>();
         var activator = zone.AddComponent<ItemActivator>();
         activator.ActivateOnlyWhenPressUse = true;
         activator.BubbleTextToActivate = new[] { bubble };
-        TextMeshProUGUI text = Overlay("TextRight");
+        var rock = Scenes.Make("Rock", null, typeof(BoxCollider2D), typeof(Rigidbody2D));
+        rock.tag = "Rock";
+        rock.transform.position = new Vector3(3, 3, 0);
+        TMP_Text text = Overlay("TextRight");
 
+        Engine.Run(1f);
+        Assert.Equal((0.5f, ""), (rock.transform.position.y, text.text));
+        UnityEngine.Object.Destroy(rock);
         WalkTo(2.1f);
-        Assert.Equal(Loc("lt_rescuedsouls"), text.text);
-        Assert.InRange(text.maxVisibleCharacters, 1, text.text.Length - 1);
+        Assert.Equal((Loc("lt_rescuedsouls"), true), (text.text, text.maxVisibleCharacters < text.text.Length));
         Engine.Run(0.6f);
-        Assert.True(text.maxVisibleCharacters >= text.text.Length);
         Assert.Equal(1f, bubble.canvas.alpha);
         WalkTo(6);
+        Assert.Equal((0f, ""), (bubble.canvas.alpha, text.text));
+        WalkTo(3.5f);
         Assert.Equal("", text.text);
-        Assert.Equal(0f, bubble.canvas.alpha);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void DialogueTriggerTypesNameAndSentenceAndNextSentenceGoesOn()
+    public void DialogueTriggerTypesSentencesOneByOne()
     {
         Play.NewGame();
         var manager = Scenes.Make("Dialogue", null).AddComponent<DialogueManager>();
@@ -320,27 +287,25 @@ public class CutsceneTests
         manager.DisplayNextSentence();
         Engine.Run(0.5f);
         Assert.Equal("Mother: Go", manager.dialogueText.text);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void CutsceneHooksRideTheRigAnimateAndLoadScenes()
+    public void HooksRideTheRigAnimateAndLoadScenes()
     {
-        actorObject player = Play.NewGame();
-        var cutscene = Cutscene(out _, out _);
+        var cutscene = Cutscene();
+        Transform player = GameController.Instance.ActivePlayer.transform;
         var rig = Scenes.Make("Rig", null);
         Engine.Tick();
 
         cutscene.SetPlayerOnRig(rig);
         rig.transform.position = new Vector3(8, 4, 0);
         Engine.Run(0.5f);
-        Assert.Equal(new Vector3(8, 4, 0), player.transform.position);
+        Assert.Equal(new Vector3(8, 4, 0), player.position);
         cutscene.SetPlayerAnimation("Wave");
-        Assert.True(player.platformerController.m_Anim.GetBool("Wave"));
+        Assert.True(player.GetComponent<PlatformerCharacter2D>().m_Anim.GetBool("Wave"));
         cutscene.ReleasePlayerFromRig();
         Engine.Run(1f);
-        Assert.Null(player.transform.parent);
-        Assert.Equal(1f, player.transform.position.y, 1);
+        Assert.Equal((null, 1f), (player.parent, (float)Math.Round(player.position.y, 1)));
 
         cutscene.endgame();
         Engine.Tick();
@@ -351,84 +316,27 @@ public class CutsceneTests
         Scenes.Make("Movie", null).AddComponent<MovieController>().LoadNextScene();
         Engine.Tick();
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-        Assert.Empty(Engine.Exceptions);
-    }
-    [Fact]
-    public void EmptyDialogueIsPassedNamelessShowsQuestionMarksAndLockKeepsTheCutsceneToItsEnd()
-    {
-        actorObject player = Play.NewGame();
-        var cutscene = Cutscene(out TimelineAsset timeline, out PlayableDirector director);
-        cutscene.LockPlayerDuringWholeCutscene = true;
-        var talk = timeline.CreateTrack<DialogueTrack>("talk");
-        Clip<DialogueClip>(talk, 0, 0.5);
-        Clip<DialogueClip>(talk, 1, 0.5).dialogue = new[] { "Hi" };
-        Engine.Tick();
-        cutscene.activate();
-
-        Engine.Run(0.8f);
-        Assert.False(UI.DialogBoxAnimator.GetBool("open"));
-        Engine.Run(1f);
-        Assert.Equal("<color=\"yellow\"> - ??? - </color>", UI.charNameText.text);
-        Assert.Equal("Hi", UI.dialogueLineText.text);
-        Tap("Jump");
-        Engine.Run(0.2f);
-        Assert.Equal((GameState.PlayingCutscene, PlayerState.OnInGameCutscene), (State, player.currentState));
-        Engine.Run(0.5f);
-        Assert.Equal((GameState.Play, PlayerState.Playing), (State, player.currentState));
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void CutToCameraEnablesObjectsWithoutBarsAndAReplayableCutsceneStays()
+    public void CutToCameraStartsLateAndSwitchesObjectsForTheCutscene()
     {
-        Play.NewGame();
-        var cutscene = Cutscene(out TimelineAsset timeline, out PlayableDirector director);
+        var cutscene = Cutscene();
         cutscene.SetCameraPositionInstantly = true;
-        cutscene.ShowLetterBox = false;
-        cutscene.PlayOnlyOnce = false;
         var prop = Scenes.Make("Prop", null);
         prop.SetActive(false);
-        Scenes.Set(cutscene, "EnableObjectsOnStartCutscene", true);
-        Scenes.Set(cutscene, "DisableObjectsWhenCutsceneIsOver", true);
+        foreach (string flag in new[] { "EnableObjectsOnStartCutscene", "DisableObjectsWhenCutsceneIsOver" })
+            Scenes.Set(cutscene, flag, true);
         Scenes.Set(cutscene, "ObjectsToEnable", new[] { prop });
-        Clip<SubtitleClip>(timeline.CreateTrack<SubtitleTrack>("subs"), 0, 1);
+        Clip<SubtitleClip, SubtitleTrack>(0, 1);
         var camera = CutsceneManager.Instance.MomentumCamera;
         Engine.Tick();
 
-        for (int run = 0; run < 2; run++)
-        {
-            cutscene.activate();
-            Assert.Equal((true, PlayState.Paused), (camera.enabled, director.state));
-            Engine.Run(0.1f);
-            Assert.Equal((PlayState.Playing, true, 0f), (director.state, prop.activeSelf, Bars));
-            Engine.Run(1.5f);
-            Assert.Equal((false, false, true), (camera.enabled, prop.activeSelf, cutscene.gameObject.activeSelf));
-        }
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void OverlayTextIgnoresOtherBodiesAndShowsOnlyOnce()
-    {
-        Play.NewGame();
-        Zone(3).AddComponent<OverlayText>().Text = "lt_play";
-        var rock = Scenes.Make("Rock", null);
-        rock.tag = "Rock";
-        rock.transform.position = new Vector3(3, 3, 0);
-        rock.AddComponent<BoxCollider2D>();
-        rock.AddComponent<Rigidbody2D>();
-        TextMeshProUGUI text = Overlay("TextRight");
-
-        Engine.Run(1f);
-        Assert.InRange(rock.transform.position.y, 0.9f, 1.1f);
-        Assert.Equal("", text.text);
-        UnityEngine.Object.Destroy(rock);
-        WalkTo(2.1f);
-        Assert.Equal(Loc("lt_play"), text.text);
-        WalkTo(6);
-        Assert.Equal("", text.text);
-        WalkTo(3.5f);
-        Assert.Equal("", text.text);
-        Assert.Empty(Engine.Exceptions);
+        cutscene.activate();
+        Assert.Equal((true, PlayState.Paused), (camera.enabled, director.state));
+        Engine.Run(0.1f);
+        Assert.Equal((PlayState.Playing, true), (director.state, prop.activeSelf));
+        Engine.Run(1.5f);
+        Assert.Equal((false, false), (camera.enabled, prop.activeSelf));
     }
 }

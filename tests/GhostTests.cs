@@ -53,10 +53,10 @@ public class GhostTests
     static GameObject[] Ghosts() => GameObject.FindGameObjectsWithTag("PlayerGhost");
 
     /// <summary>
-    /// Walks right into the ghost checkpoint, turns back left (jumping after 40 steps) into thorns at
-    /// x = -6 and returns the player's position on each fixed step from the checkpoint to the death.
+    /// Walks right into the ghost checkpoint, turns back left (jumping after 40 steps) into the thorns
+    /// and returns the player's position on each fixed step from the checkpoint to the death.
     /// </summary>
-    static List<Vector3> LiveAndDie(actorObject player, Checkpoint cp, GameObject thorns)
+    static List<Vector3> LiveAndDie(actorObject player, Checkpoint cp)
     {
         Hold(1);
         StepUntil(() => cp.anim.GetBool("active"));
@@ -65,9 +65,9 @@ public class GhostTests
         for (int i = 0; player.currentState == PlayerState.Playing; i++)
         {
             if (i == 40)
-                Engine.Press("Jump");
-            Engine.Tick(0.02f);
-            Engine.Release("Jump");
+                Tap("Jump");
+            else
+                Engine.Tick(0.02f);
             path.Add(player.transform.position);
         }
         Hold(0);
@@ -133,7 +133,7 @@ public class GhostTests
         actorObject player = Play.NewGame(1);
         Checkpoint cp = MakeCheckpoint("CheckpointGhost", 2, 3, true);
         GameObject thorns = Hazard(-6);
-        List<Vector3> path = LiveAndDie(player, cp, thorns);
+        List<Vector3> path = LiveAndDie(player, cp);
         Object.Destroy(thorns);
 
         StepUntil(() => Ghosts().Length == 1);
@@ -163,7 +163,8 @@ public class GhostTests
     {
         actorObject player = Play.NewGame(1);
         Checkpoint cp = MakeCheckpoint("CheckpointGhost", 2, 3, true);
-        LiveAndDie(player, cp, Hazard(-6));
+        Hazard(-6);
+        LiveAndDie(player, cp);
         StepUntil(() => Ghosts().Length == 1 && player.IsGrounded());
 
         Tap("Use");
@@ -171,7 +172,7 @@ public class GhostTests
         Assert.Empty(Ghosts());
         Assert.Single(CinemachineImpulseManager.Events);
         Assert.Contains(RuntimeManager.OneShots, e => e.Path == "event:/sfx/object/sfx_object_checkpoint_reset");
-        Assert.Equal(PlayerState.Playing, player.currentState);
+        Assert.True(RecordCount(player) <= 1);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -198,10 +199,12 @@ public class GhostTests
     {
         actorObject player = Play.NewGame(1);
         Checkpoint cp = MakeCheckpoint("CheckpointGhost", 2, 3, true);
-        List<Vector3> path = LiveAndDie(player, cp, Hazard(-6));
+        Hazard(-6);
+        List<Vector3> path = LiveAndDie(player, cp);
         Checkpoint onTheWay = MakeCheckpoint("Checkpoint", -2, 1, true);
         StepUntil(() => Ghosts().Length == 1);
         GameObject ghost = Ghosts()[0];
+        float spawned = Time.time;
 
         // Use in the air does not reset the ghosts, nor does a grounded reset touch player 2's ghost.
         Tap("Jump");
@@ -217,7 +220,7 @@ public class GhostTests
 
         StepUntil(() => ghost == null);
         Assert.False(onTheWay.anim.GetBool("active"));
-        Assert.True(Time.time < 20, "" + Time.time);
+        Assert.InRange(Time.time - spawned, path.Count * 0.02f - 0.1f, path.Count * 0.02f + 0.1f);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -1,194 +1,354 @@
-using System;
 using System.Collections.Generic;
+using EMG.Util;
+using FMODUnity;
+using InteractiveWind2D;
+using TFHC_ForceShield_Shader_Sample;
+using TFHC_Shader_Samples;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Xunit.Abstractions;
+using static UnityEngine.Engine;
 
 public class MechanicsTests
 {
-    readonly ITestOutputHelper output;
-    public MechanicsTests(ITestOutputHelper o) { output = o; }
-
-    static GameObject Obj(string name, Vector3 pos, Vector2? trigger = null, Transform parent = null)
+    // An inactive object at (x, 1), set up before its Awake; w > 0 adds a trigger box.
+    static GameObject Obj(string name, float x, float w = 0)
     {
-        var go = Scenes.Make(name, parent);
+        var go = Scenes.Make(name);
         go.SetActive(false);
-        go.transform.localPosition = pos;
-        if (trigger != null)
+        go.transform.position = new Vector3(x, 1, 0);
+        if (w > 0)
         {
             var box = go.AddComponent<BoxCollider2D>();
-            box.size = trigger.Value;
+            box.size = new Vector2(w, 2);
             box.isTrigger = true;
         }
         return go;
     }
 
-    static TrackMover Track(ActivationBehaviour behaviour, params Vector3[] nodes)
+    static T On<T>(T c) where T : Component { c.gameObject.SetActive(true); return c; }
+
+    static T Zone<T>(string name, float x) where T : Component => On(Obj(name, x, 1).AddComponent<T>());
+
+    static T Child<T>(Component parent) where T : Component => Scenes.Make(typeof(T).Name, parent.transform).AddComponent<T>();
+
+    static Transform Node(Component parent) => Scenes.Make("Node", parent.transform).transform;
+
+    static TrackMover Track(ActivationBehaviour behaviour, float x = 0)
     {
-        var go = Obj("Track", Vector3.zero);
-        go.AddComponent<Track>().nodes = new List<Vector3>(nodes);
+        var go = Obj("Track", x);
+        go.AddComponent<Track>().nodes = new List<Vector3> { new Vector3(0, 3, 0), new Vector3(4, 3, 0) };
         var mover = go.AddComponent<TrackMover>();
         mover.MovingGO = Scenes.Make("Platform", go.transform);
         mover.activationBehaviour = behaviour;
         return mover;
     }
 
-    static ItemActivator Switch(Vector3 pos, bool useOnly = false)
+    static float X(TrackMover t) => t.MovingGO.transform.localPosition.x;
+
+    static ItemActivator Switch(float x, bool useOnly = false)
     {
-        var sw = Obj("Switch", pos, new Vector2(1, 2));
-        sw.tag = "ItemActivator";
-        var ia = sw.AddComponent<ItemActivator>();
+        var ia = Obj("Switch", x, 1).AddComponent<ItemActivator>();
+        ia.tag = "ItemActivator";
         ia.ActivateOnlyWhenPressUse = useOnly;
         return ia;
     }
 
+    static GameObject Shown(ItemActivator ia) => (ia.ObjectsToEnable = new[] { Obj("Shown", 0) })[0];
+
+    static void Walk(float x, float seconds)
+    {
+        Hold("MoveHorizontal", new Vector2(x, 0));
+        Run(seconds);
+        Hold("MoveHorizontal", Vector2.zero);
+        Run(0.5f);
+    }
+
     static void Use()
     {
-        Engine.Press("Use"); Engine.Tick(); Engine.Release("Use"); Engine.Run(0.5f);
-    }
-
-    static void Ground(float x) { var g = Scenes.Make("Ground2"); g.transform.position = new Vector3(x, -0.5f, 0); g.layer = LayerMask.NameToLayer("Terrain"); g.AddComponent<BoxCollider2D>().size = new Vector2(20, 1); }
-
-    [Fact]
-    public void Explore6()
-    {
-        var player = Play.NewGame();
-        Engine.AddScene("level2", () => {
-            Ground(20);
-            var ch = Obj("Chapter2", new Vector3(14, 1, 0), new Vector2(1, 2)); ch.AddComponent<ChapterStuff>().Chapter = Resources.Load<GameChapter>("Chapters/2"); ch.SetActive(true);
-            var un = Obj("Unloader", new Vector3(16, 1, 0), new Vector2(1, 2)); un.AddComponent<NextLevelLoader>().Unload = true; un.SetActive(true);
-        });
-        var ch1 = Obj("Chapter1", new Vector3(2, 1, 0), new Vector2(1, 2)); ch1.AddComponent<ChapterStuff>().Chapter = Resources.Load<GameChapter>("Chapters/1"); ch1.SetActive(true);
-        var ld = Obj("Loader", new Vector3(5, 1, 0), new Vector2(1, 2)); ld.AddComponent<NextLevelLoader>().SceneToLoad = "level2"; ld.SetActive(true);
-        Engine.Hold("MoveHorizontal", new Vector2(1, 0));
-        for (int i = 0; i < 30; i++) { Engine.Run(0.1f); var sd = SaveGameData.Instance; output.WriteLine($"{player.transform.position} {SceneManager.GetActiveScene().name} {SceneManager.sceneCount} {GameObject.Find("Ground")!=null} {sd.ActiveChapterObjName} {sd.ActiveChapterIndex} {sd.chapterDatas.Count} {sd.SceneToLoad} {player.gameObject.scene.name} {ch1.GetComponent<BoxCollider2D>().enabled}"); }
-        foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString());
+        Press("Use");
+        Tick();
+        Release("Use");
+        Run(0.5f);
     }
 
     [Fact]
-    public void Explore5()
+    public void SwitchTouchedByThePlayerDrivesItsTargets()
     {
-        var player = Play.NewGame();
-        // spawner: a rock falls into a pit zone
-        var rock = Obj("Rock", new Vector3(-8, 6, 0)); rock.AddComponent<Rigidbody2D>(); rock.AddComponent<BoxCollider2D>();
-        var pit = Obj("Pit", new Vector3(-8, 3, 0), new Vector2(2, 1)); var sp = pit.AddComponent<ObjectSpawner>();
-        var reborn = Obj("Reborn", new Vector3(-12, 2, 0));
-        sp.ObjectToSpawn = rock; sp.RebornArea = reborn;
-        var show = Obj("Show", new Vector3(2, 1, 0), new Vector2(1, 2)); var sa = show.AddComponent<objectActivator>(); Scenes.Set(sa, "Activate", true);
-        var shown = Obj("Shown", Vector3.zero); Scenes.Set(sa, "ObjectToActivateOrDeactivate", new[] { shown });
-        var hide = Obj("Hide", new Vector3(4, 1, 0), new Vector2(1, 2)); var ha = hide.AddComponent<objectActivator>();
-        var hidden = Scenes.Make("Hidden"); Scenes.Set(ha, "ObjectToActivateOrDeactivate", new[] { hidden });
-        var rain = Obj("Rain", new Vector3(7, 1, 0), new Vector2(2, 2)); var rm = rain.AddComponent<RainManager>();
-        rm.rainSound = rain.AddComponent<FMODUnity.StudioEventEmitter>(); rm.RainParticles = new[] { Scenes.Make("drops", rain.transform).AddComponent<ParticleSystem>() };
-        var lt = Obj("Lightning", Vector3.zero, null, Obj("prefabs", Vector3.zero).transform); lt.AddComponent<srcLightining>(); lt.SetActive(true);
-        rm.Lightning = lt;
-        var shy = Obj("Shy", new Vector3(10, 1, 0)); shy.AddComponent<Rigidbody2D>().gravityScale = 0; shy.AddComponent<BoxCollider2D>().isTrigger = true; shy.AddComponent<ShyCollider>();
-        var box = Obj("Box", new Vector3(-10, 5, 0)); box.AddComponent<CapsuleCollider2D>(); box.AddComponent<Rigidbody2D>(); var gr = box.AddComponent<objGrounder>();
-        Scenes.Set(gr, "m_WhatIsGround", (LayerMask)LayerMask.GetMask("Terrain"));
-        output.WriteLine($"{player.transform.position}");
-        foreach (var g in new[] { rock, pit, reborn, show, hide, rain, shy, box }) { g.SetActive(true); Engine.Tick(); output.WriteLine($"{g.name} {player.transform.position}"); }
-        Engine.Hold("MoveHorizontal", new Vector2(1, 0));
-        for (int i = 0; i < 25; i++) { Engine.Run(0.1f); output.WriteLine($"{player.transform.position} rock {rock.transform.position} {rock.GetComponent<Rigidbody2D>().velocity} shown {shown.activeSelf} hidden {hidden.activeSelf} rain {rm.active} {rm.rainSound.IsPlaying()} shy {shy.GetComponent<Rigidbody2D>().velocity} box {box.transform.position} {box.transform.parent?.name}"); }
-        Engine.Hold("MoveHorizontal", new Vector2(0, 0));
-        Engine.Run(20);
-        output.WriteLine($"{GameObject.FindObjectsOfType<srcLightining>().Length}");
-        foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString());
+        Play.NewGame();
+        var track = Track(ActivationBehaviour.OnOff);
+        var ia = Switch(0);
+        var lever = ia.gameObject.AddComponent<LeverController>();
+        lever.LeverHandle = Node(ia);
+        lever.ActiveIndicator = Child<SpriteRenderer>(ia);
+        lever.speed = 0.2f;
+        var paused = Track(ActivationBehaviour.DependsOnTrigger, 10);
+        paused.OnOffOption = TrackBehaviour.StayWhereStops;
+        ia.TracksToActivate = new[] { On(track), On(paused) };
+        var shown = Shown(ia);
+        var hidden = (ia.ObjectsToDisable = new[] { Scenes.Make("Hidden") })[0];
+        On(ia);
+        Run(2.5f);
+        Assert.Equal(4, X(track), 2);
+        Assert.Equal(MovingObjectStatus.Idle, track.Status);
+        Assert.True(shown.activeSelf && !hidden.activeSelf);
+        Assert.Equal(0.41f, lever.LeverHandle.localRotation.z, 2);
+        Assert.Contains(RuntimeManager.OneShots, e => e.Path.EndsWith("sfx_object_lever"));
+
+        Walk(1, 1);
+        float stop = X(paused);
+        Run(2);
+        Assert.Equal(0, X(track), 2);
+        Assert.False(shown.activeSelf);
+        Assert.True(stop > 0 && X(paused) == stop);
+        Assert.Empty(Exceptions);
     }
 
     [Fact]
-    public void Explore4()
+    public void UseSwitchStepsTracksAndFiresTurnsAndChainsWhatItControls()
     {
-        var player = Play.NewGame();
-        var cgo = Obj("Cannon", new Vector3(-6, 1, 0));
-        cgo.AddComponent<Animator>(); cgo.AddComponent<FMODUnity.StudioEventEmitter>();
-        var c = cgo.AddComponent<DartSpitter>();
-        c.Dart = Resources.Load<GameObject>("Prefabs/Dart");
-        c.CannonWheel = Scenes.Make("Wheel", cgo.transform);
-        c.CannonEdges = new[] { Scenes.Make("Edge", c.CannonWheel.transform) };
-        c.CannonEdges[0].transform.localPosition = new Vector3(0.5f, 0, 0);
-        c.startActive = true; c.Timer = 1;
-        c.RotationAngle = new float[] { 90, 180 };
-        var ia = Switch(new Vector3(-3, 1, 0));
-        var on = Obj("On", Vector3.zero);
-        ia.ObjectsToEnable = new[] { on };
-        cgo.SetActive(true); ia.gameObject.SetActive(true);
-        for (int i = 0; i < 20; i++) { Engine.Run(0.1f); var d = GameObject.Find("Dart(Clone)"); output.WriteLine($"{(d == null ? "-" : d.transform.position.ToString() + d.GetComponent<Dart>().destroyed)} {on.activeSelf} {player.currentState}"); }
-        c.RotateCanonExternal();
-        Engine.Run(0.5f);
-        output.WriteLine($"{c.CannonWheel.transform.eulerAngles}");
-        for (int i = 0; i < 20; i++) { Engine.Run(0.1f); var d = GameObject.Find("Dart(Clone)"); output.WriteLine($"{(d == null ? "-" : d.transform.position.ToString() + d.GetComponent<Dart>().destroyed)} {on.activeSelf} {player.currentState}"); }
-        foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString());
+        Play.NewGame();
+        var track = Track(ActivationBehaviour.IncrementalSteps);
+        track.GetComponent<Track>().nodes.Insert(1, new Vector3(2, 3, 0));
+        var cannon = Cannon(DartSpitterActivateReaction.FireOncePerActivation);
+        var sticky = Switch(-4, true);
+        sticky.Sticky = true;
+        var stuck = Shown(sticky);
+        var checkpoint = Obj("Checkpoint", 40).AddComponent<Checkpoint>();
+        checkpoint.anim = checkpoint.gameObject.AddComponent<Animator>();
+        var ia = Switch(0, true);
+        ia.TracksToActivate = new[] { On(track) };
+        ia.ObjectsToControl = new[] { On(cannon).gameObject, On(sticky).gameObject, On(checkpoint).gameObject };
+        ia.ObjectsToRotate = new[] { cannon.gameObject };
+        var starter = Switch(60);
+        starter.StartActive = true;
+        starter.ObjectsToControl = new[] { sticky.gameObject };
+        var lit = Shown(starter);
+        On(ia);
+        On(starter);
+        Run(1);
+        Assert.True(lit.activeSelf && !stuck.activeSelf);
+
+        Use();
+        var dart = Assert.Single(Object.FindObjectsOfType<Dart>());
+        Assert.True(dart.destroyed && dart.transform.position.x > -2);
+        Run(1);
+        Assert.Equal(2, X(track), 2);
+        Assert.Equal(45, cannon.CannonWheel.transform.eulerAngles.z, 1);
+        Assert.False(cannon.GetComponent<Animator>().GetBool("active"));
+        Assert.True(stuck.activeSelf && checkpoint.anim.GetBool("active"));
+
+        Use();
+        Run(1);
+        Assert.Equal(0, X(track), 2);
+        Assert.True(stuck.activeSelf);
+        Assert.Empty(Exceptions);
     }
 
     [Fact]
-    public void Explore3()
+    public void TrackMoverLoopsAndDrivesItsAddOns()
     {
-        var player = Play.NewGame();
-        foreach (var (type, loop, opt) in new[] { (TrackType.MultipleSteps, TrackLoopMode.NoLoop, TrackBehaviourOnOff.ReturnToDefinedPosition), (TrackType.SingleStep, TrackLoopMode.NoLoop, TrackBehaviourOnOff.ReturnToDefinedPosition), (TrackType.SingleStep, TrackLoopMode.BackAndForth, TrackBehaviourOnOff.ReturnToDefinedPosition), (TrackType.SingleStep, TrackLoopMode.Circled, TrackBehaviourOnOff.StayWhereStops), (TrackType.SingleStep, TrackLoopMode.NoLoop, TrackBehaviourOnOff.AlwaysOn) })
-        {
-            var go = Obj("Track", Vector3.zero);
-            var track = go.AddComponent<Track>();
-            track.nodes = new List<Vector3> { new Vector3(0, 3, 0), new Vector3(2, 3, 0), new Vector3(2, 5, 0) };
-            var m = go.AddComponent<TrackObjectMover>();
-            m.MovingGO = Scenes.Make("Platform", go.transform);
-            m.type = type; m.loopMode = loop; m.OnOffOption = opt; m.speed = 2;
-            go.SetActive(true);
-            output.WriteLine($"{type} {loop} {opt}");
-            track.Activate(1);
-            for (int i = 0; i < 8; i++) { Engine.Run(0.5f); output.WriteLine($" {m.MovingGO.transform.localPosition} {m.getSpeed()}"); }
-            track.Activate(-1);
-            for (int i = 0; i < 8; i++) { Engine.Run(0.5f); output.WriteLine($" - {m.MovingGO.transform.localPosition} {m.getSpeed()}"); }
-            UnityEngine.Object.Destroy(go);
-        }
-        foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString());
-    }
-
-    [Fact]
-    public void Explore2()
-    {
-        var player = Play.NewGame();
-        var tm = Track(ActivationBehaviour.AlwaysOn, new Vector3(0, 3, 0), new Vector3(4, 3, 0));
-        tm.ShakeScreen = true;
-        var go = tm.gameObject;
-        var wheel = Scenes.Make("Wheel", tm.MovingGO.transform);
-        go.AddComponent<TrackObjectMoverRotating>().ObjectToRotate = new[] { wheel.transform };
-        var shaker = go.AddComponent<TrackObjectShaker>(); shaker.ObjectToShake = wheel;
-        var pa = go.AddComponent<TrackParticleActivator>();
-        var ps = Scenes.Make("Dust", go.transform).AddComponent<ParticleSystem>();
-        pa._ParticlesWhenMoving = new[] { ps };
-        go.AddComponent<FMODUnity.StudioEventEmitter>();
+        Play.NewGame();
+        var track = Track(ActivationBehaviour.AlwaysOn, 50);
+        track.ShakeScreen = true;
+        var go = track.gameObject;
+        var wheel = Node(track.MovingGO.transform);
+        go.AddComponent<TrackObjectMoverRotating>().ObjectToRotate = new[] { wheel };
+        var body = Scenes.Make("Body", track.MovingGO.transform);
+        go.AddComponent<TrackObjectShaker>().ObjectToShake = body;
+        var dust = Child<ParticleSystem>(track);
+        go.AddComponent<TrackParticleActivator>()._ParticlesWhenMoving = new[] { dust };
         go.AddComponent<ContinuousImpulse>();
-        tm.TrackToPlayWhileMoving = Scenes.Make("Loop", go.transform).AddComponent<FMODUnity.StudioEventEmitter>();
-        go.SetActive(true);
-        for (int i = 0; i < 10; i++) {
-            Engine.Run(0.5f);
-            output.WriteLine($"{tm.MovingGO.transform.localPosition} {tm.Status} {tm.getVelocity()} {wheel.transform.localEulerAngles} {wheel.transform.localPosition} {ps.isPlaying} {Cinemachine.CinemachineImpulseManager.Events.Count} {UnityEngine.InputSystem.Gamepad.current.highFrequency} {tm.TrackToPlayWhileMoving.IsPlaying()}");
-        }
-        foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString());
+        track.TrackToPlayWhileMoving = Child<StudioEventEmitter>(track);
+        On(track);
+        Run(1);
+        Assert.Equal(2, track.getVelocity().x, 2);
+        Assert.Equal(-2, wheel.localEulerAngles.z - 360, 0);
+        Assert.NotEqual(Vector3.zero, body.transform.localPosition);
+        Assert.True(dust.isPlaying && track.TrackToPlayWhileMoving.IsPlaying());
+        Assert.NotEmpty(Cinemachine.CinemachineImpulseManager.Events);
+        Assert.Equal(0.8f, UnityEngine.InputSystem.Gamepad.current.highFrequency);
+        Run(1.5f);
+        Assert.Equal(3, X(track), 1);
+        Assert.Empty(Exceptions);
+    }
+
+    static Track Steps(TrackType type, TrackLoopMode loop, TrackBehaviourOnOff option = 0)
+    {
+        var mover = Obj("Steps", 0).AddComponent<TrackObjectMover>();
+        mover.GetComponent<Track>().nodes = new List<Vector3> { new Vector3(0, 3, 0), new Vector3(2, 3, 0), new Vector3(2, 5, 0) };
+        mover.MovingGO = Scenes.Make("Platform", mover.transform);
+        mover.type = type;
+        mover.loopMode = loop;
+        mover.OnOffOption = option;
+        mover.speed = 2;
+        return On(mover.GetComponent<Track>());
+    }
+
+    static Vector3 At(Track t) => t.transform.GetChild(0).localPosition;
+
+    [Fact]
+    public void TrackActivateStepsItsMoverByTypeAndLoopMode()
+    {
+        Play.NewGame();
+        var steps = Steps(TrackType.MultipleSteps, TrackLoopMode.NoLoop);
+        var bounce = Steps(TrackType.SingleStep, TrackLoopMode.BackAndForth);
+        var circle = Steps(TrackType.SingleStep, TrackLoopMode.Circled, TrackBehaviourOnOff.StayWhereStops);
+        foreach (var t in new[] { steps, bounce, circle })
+            t.Activate(1);
+        Run(2.7f);
+        Assert.Equal(new Vector3(2, 3, 0), At(steps));
+        Assert.True(At(circle).x is > 0.2f and < 1.8f && At(circle).y is > 3.2f and < 4.8f);
+        Run(0.8f);
+        Assert.InRange(At(bounce).x, 0.2f, 1.8f);
+        Assert.Equal(3, At(bounce).y);
+
+        steps.Activate(-1);
+        circle.Activate(-1);
+        Vector3 stopped = At(circle);
+        Run(2);
+        Assert.Equal(stopped, At(circle));
+        Assert.Equal(new Vector3(0, 3, 0), At(steps));
+        Assert.Empty(Exceptions);
+    }
+
+    static DartSpitter Cannon(DartSpitterActivateReaction reaction)
+    {
+        var cannon = Obj("Cannon", -6).AddComponent<DartSpitter>();
+        cannon.gameObject.AddComponent<Animator>();
+        cannon.gameObject.AddComponent<StudioEventEmitter>();
+        cannon.Dart = Resources.Load<GameObject>("Prefabs/Dart");
+        cannon.CannonWheel = Scenes.Make("Wheel", cannon.transform);
+        var edge = Node(cannon.CannonWheel.transform);
+        edge.localPosition = new Vector3(0.5f, 0, 0);
+        cannon.CannonEdges = new[] { edge.gameObject };
+        cannon.ActivateReaction = reaction;
+        return cannon;
     }
 
     [Fact]
-    public void Explore()
+    public void DartSpitterFiresDartsThatTripSwitchesOrKill()
     {
-        var player = Play.NewGame();
-        var tm = Track(ActivationBehaviour.IncrementalSteps, new Vector3(0, 3, 0), new Vector3(2, 3, 0), new Vector3(4, 3, 0));
-        var ia = Switch(new Vector3(0, 1, 0), true);
-        ia.numberOfSteps = 1;
-        var cannonGo = Obj("Cannon", new Vector3(10, 5, 0)); var cannon = cannonGo.AddComponent<DartSpitter>();
-        cannonGo.AddComponent<Animator>();
-        var chained = Switch(new Vector3(20, 1, 0), true); var chainedOn = Obj("ChainedOn", Vector3.zero); chained.ObjectsToEnable = new[] { chainedOn };
-        var cp = Obj("CP", new Vector3(30, 1, 0)); cp.tag = "Checkpoint"; cp.AddComponent<Checkpoint>();
-        ia.TracksToActivate = new[] { tm };
-        ia.ObjectsToControl = new[] { cannonGo, chained.gameObject, cp };
-        foreach (var g in new[] { tm.gameObject, ia.gameObject, cannonGo, chained.gameObject, cp }) g.SetActive(true);
-        Engine.Run(0.5f);
-        Use();
-        Engine.Run(2);
-        output.WriteLine($"{player.transform.position} {tm.MovingGO.transform.localPosition} {tm.Status} {chainedOn.activeSelf} {cannonGo.GetComponent<Animator>().GetBool("active")}");
-        Use();
-        Engine.Run(2);
-        output.WriteLine($"{player.transform.position} {tm.MovingGO.transform.localPosition} {tm.Status} {chainedOn.activeSelf} {cannonGo.GetComponent<Animator>().GetBool("active")}");
-        foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString());
+        Play.NewGame();
+        var cannon = Cannon(DartSpitterActivateReaction.OnOff);
+        cannon.startActive = true;
+        cannon.Timer = 2;
+        var ia = Switch(-3);
+        var shown = Shown(ia);
+        On(ia);
+        On(cannon);
+        Run(2.3f);
+        var dart = GameObject.Find("Dart(Clone)");
+        Assert.True(shown.activeSelf && dart.GetComponent<Dart>().destroyed);
+        Assert.True(cannon.GetComponent<StudioEventEmitter>().IsPlaying());
+        Run(0.6f);
+        Assert.False(shown.activeSelf);
+        Run(0.5f);
+        Assert.True(dart == null);
+        ia.gameObject.SetActive(false);
+        cannon.Dart.tag = "Hazard";
+        Run(1);
+        Assert.Contains(RuntimeManager.OneShots, e => e.Path.EndsWith("sfx_player_dying"));
+        Assert.Empty(Exceptions);
+    }
+
+    static GameObject Toggle(float x, bool activate, GameObject target)
+    {
+        var zone = Obj("Toggle", x, 1).AddComponent<objectActivator>();
+        Scenes.Set(zone, "Activate", activate);
+        Scenes.Set(zone, "ObjectToActivateOrDeactivate", new[] { target });
+        On(zone);
+        return target;
+    }
+
+    [Fact]
+    public void ZonesRespawnShowHideRainPushAndGround()
+    {
+        Play.NewGame();
+        var rain = Obj("Rain", 0, 2).AddComponent<RainManager>();
+        rain.rainSound = rain.gameObject.AddComponent<StudioEventEmitter>();
+        var drops = (rain.RainParticles = new[] { Child<ParticleSystem>(rain) })[0];
+        rain.Lightning = Scenes.Make("Lightning");
+        var shown = Toggle(3, true, Obj("Shown", 0));
+        var hidden = Toggle(5, false, Scenes.Make("Hidden"));
+        var shy = Obj("Shy", 7, 1).AddComponent<Rigidbody2D>();
+        shy.gravityScale = 0;
+        shy.gameObject.AddComponent<ShyCollider>();
+        var rock = Obj("Rock", -8).AddComponent<Rigidbody2D>();
+        rock.gameObject.AddComponent<BoxCollider2D>();
+        var pit = Obj("Pit", -8).AddComponent<ObjectSpawner>();
+        pit.GetComponent<PolygonCollider2D>().isTrigger = true;
+        pit.ObjectToSpawn = rock.gameObject;
+        pit.RebornArea = Obj("Reborn", -12);
+        var crate = Obj("Crate", -15).AddComponent<CapsuleCollider2D>();
+        crate.size = new Vector2(1, 2);
+        Scenes.Set(crate.gameObject.AddComponent<objGrounder>(), "m_WhatIsGround", (LayerMask)LayerMask.GetMask("Terrain"));
+        foreach (Component c in new Component[] { rain, shy, rock, pit, crate })
+            On(c);
+        Run(20);
+        Assert.True(rain.active && rain.rainSound.IsPlaying() && drops.isPlaying);
+        Assert.NotNull(GameObject.Find("Lightning(Clone)"));
+        Assert.Equal(new Vector3(-12, 0.5f, 0), rock.transform.position);
+        Assert.Equal("Ground", crate.transform.parent.name);
+
+        Walk(1, 1.5f);
+        Assert.False(rain.active || rain.rainSound.IsPlaying() || drops.isPlaying);
+        Assert.True(shown.activeSelf && !hidden.activeSelf && shy.velocity.x > 3);
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void ChapterZonesAndLevelLoadersStreamTheLevels()
+    {
+        actorObject player = Play.NewGame();
+        AddScene("level2", () =>
+        {
+            Zone<ChapterStuff>("Chapter2", 7).Chapter = Resources.Load<GameChapter>("Chapters/2");
+            Zone<NextLevelLoader>("Unload2", 11).Unload = true;
+        });
+        var first = Zone<ChapterStuff>("Chapter3", 1);
+        first.Chapter = Resources.Load<GameChapter>("Chapters/3");
+        Zone<NextLevelLoader>("Unload1", 2).Unload = true;
+        Zone<NextLevelLoader>("Load2", 3).SceneToLoad = "level2";
+        Walk(1, 0.6f);
+        var save = SaveGameData.Instance;
+        Assert.Equal("3", save.ActiveChapterObjName);
+        Assert.Equal(3, SceneManager.sceneCount);
+        Walk(1, 0.8f);
+        Assert.Equal("level2", SceneManager.GetActiveScene().name);
+        Assert.Equal(2, save.ActiveChapterIndex);
+        Assert.True(first.GetComponent<BoxCollider2D>().enabled);
+        Walk(1, 0.6f);
+        Assert.False(SceneManager.GetSceneByName("level1").IsValid());
+        Assert.Equal("level2", player.gameObject.scene.name);
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void SceneryScriptsRunOnTheStandIn()
+    {
+        Play.NewGame();
+        var rt = Obj("RainRT", 0).AddComponent<CustomRTRainUpdate>();
+        rt.RainCustomRT = new CustomRenderTexture();
+        On(rt);
+        foreach (var one in new[] { Obj("One", 0), Obj("Two", 0) })
+        {
+            one.tag = "Highlander";
+            On(one.AddComponent<srcHighlander>());
+        }
+        Scenes.Make("Rock", null, typeof(Rigidbody2D), typeof(CapsuleCollider2D), typeof(Rock)).transform.position = new Vector3(-6, 1, 0);
+        Scenes.Make("Rain", null, typeof(SpriteRenderer), typeof(cutsceneRain)).GetComponent<cutsceneRain>().Lightning = Scenes.Make("Lightning");
+        Scenes.Make("Track", null, typeof(Track), typeof(MovingPlatform));
+        foreach (var type in new[] { typeof(Saw), typeof(srcSmoothMover), typeof(OffsetMover), typeof(EM_Grass),
+            typeof(ShaderInstancer), typeof(WindParallax), typeof(ObjectShadowCaster), typeof(SpriteMaskController),
+            typeof(highlightAnimated), typeof(ForceShieldImpactDetection), typeof(ForceShieldDestroyBall), typeof(ForceShieldShootBall),
+            typeof(SimpleMoveExample), typeof(SRPURPOmniDecalMovement), typeof(SetSortingLayer), typeof(renamer),
+            typeof(ColliderSnapper), typeof(SmartSnap) })
+            Scenes.Make(type.Name, null, typeof(SpriteRenderer), type);
+        Run(2);
+        Assert.Equal(200, GameObject.Find("Saw").transform.eulerAngles.z, 0);
+        Assert.NotNull(GameObject.Find("Lightning(Clone)"));
+        Assert.Single(GameObject.FindGameObjectsWithTag("Highlander"));
+        Assert.Empty(Exceptions);
     }
 }

@@ -125,6 +125,7 @@ public class TotemTests
     {
         actorObject player = NewGameInChapter(1);
         Totem totem = BuildTotem("2;Red;0", 3, TotemType.Red);
+        SteamManager.Initialized = true; // signed in, but no Steam build: nothing is sent
         Engine.Tick();
 
         WalkInto(totem);
@@ -145,6 +146,7 @@ public class TotemTests
         Assert.Equal("Chapter 1: Prologue", canvas.RescuedSoulsChapterTitle.text);
         Assert.Equal(new[] { "SoulEmpty", "SoulEmpty", "SoulRed" }, Icons(canvas.RescuedSoulsPanel.transform));
         Assert.Equal(1f, canvas.RescuedSoulsCanvasGroup.alpha);
+        Assert.False(Achieved("CHAPTER1_ALL_HARD_SOULS"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -201,7 +203,7 @@ public class TotemTests
     [Fact]
     public void AddTakenTotemCountsThisChaptersTotemsOfTheTakenColour()
     {
-        actorObject player = NewGameInChapter(2);
+        NewGameInChapter(2);
         Scenes.Make("SteamBuild", null, typeof(SteamBuild));
         SteamManager.Initialized = true;
         SaveGameData.Instance.chapterDatas[0].TotemsTaken.AddRange(new[] { "0;Gold;0", "1;Gold;0" });
@@ -230,7 +232,7 @@ public class TotemTests
     }
 
     [Fact]
-    public void AchievementZoneTakesOnlyItsTagsReportsOnceAndNeedsSteamSignIn()
+    public void AchievementZoneIgnoresOtherTagsAndReportsOnlyOnce()
     {
         NewGameInChapter(1);
         Scenes.Make("SteamBuild", null, typeof(SteamBuild));
@@ -242,7 +244,7 @@ public class TotemTests
         Engine.Run(1f);
         Assert.False(Achieved("ACH_ZONE"));
 
-        SteamManager.Initialized = false;
+        SteamManager.Initialized = false; // the player's report goes nowhere, and the zone is spent
         Walk(1, 0.5f);
         SteamManager.Initialized = true;
         Assert.False(Achieved("ACH_ZONE"));

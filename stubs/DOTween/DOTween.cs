@@ -1,4 +1,4 @@
-// Replacement for DOTween's DOTween and DOVirtual (DG.Tweening): keeps the live tweens and advances them each engine frame.
+// Replacement for DOTween's DOTween and DOVirtual (DG.Tweening): keeps the live tweens and advances them each engine frame (fixed-update ones each physics step).
 using System.Collections.Generic;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
@@ -19,9 +19,21 @@ namespace DG.Tweening
         {
             foreach (Tween tween in tweens.ToArray())
             {
-                if (tween.active && tween.playing)
+                if (tween.active && tween.playing && !tween.fixedStep)
                 {
                     tween.Advance(tween.unscaled ? unscaledDeltaTime : deltaTime);
+                }
+            }
+        }
+
+        // Called by the engine stand-in on each physics step, for tweens set to UpdateType.Fixed.
+        public static void EngineFixedStep(float fixedDeltaTime)
+        {
+            foreach (Tween tween in tweens.ToArray())
+            {
+                if (tween.active && tween.playing && tween.fixedStep)
+                {
+                    tween.Advance(fixedDeltaTime);
                 }
             }
         }

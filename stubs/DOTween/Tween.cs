@@ -17,6 +17,7 @@ namespace DG.Tweening
         internal float distance;
         internal Ease ease = Ease.OutQuad;
         internal bool unscaled;
+        internal bool fixedStep;
         internal bool speedBased;
         internal bool playing = true;
         internal TweenCallback onComplete;

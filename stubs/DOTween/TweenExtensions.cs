@@ -15,10 +15,11 @@ namespace DG.Tweening
             return t;
         }
 
-        // Every update type advances in the engine stand-in's tween step; only the time scale differs.
+        // Fixed tweens advance in the physics step, the others in the engine stand-in's tween step.
         public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
         {
             t.unscaled = isIndependentUpdate;
+            t.fixedStep = updateType == UpdateType.Fixed;
             return t;
         }
 
