@@ -21,13 +21,6 @@ public class CameraTests
         return go;
     }
 
-    static void Walk(float direction, float seconds)
-    {
-        Engine.Hold("MoveHorizontal", new Vector2(direction, 0));
-        Engine.Run(seconds);
-        Engine.Hold("MoveHorizontal", Vector2.zero);
-        Engine.Run(0.3f);
-    }
 
     static CinemachineVirtualCamera Vcam(GameObject zone) => zone.GetComponent<CinemachineVirtualCamera>();
 
@@ -39,11 +32,11 @@ public class CameraTests
         Engine.Tick();
         Assert.False(Vcam(zone).enabled);
 
-        Walk(1, 1f);
+        Play.Walk(1, 1f);
         Assert.InRange(player.transform.position.x, 4.5f, 7.5f);
         Assert.True(Vcam(zone).enabled);
 
-        Walk(1, 1.2f);
+        Play.Walk(1, 1.2f);
         Assert.False(Vcam(zone).enabled);
         Assert.Empty(Engine.Exceptions);
     }
@@ -64,12 +57,12 @@ public class CameraTests
         Engine.Tick();
         Assert.True(Vcam(exitOnly).enabled);
 
-        Walk(1, 1.15f);
+        Play.Walk(1, 1.15f);
         Assert.InRange(player.transform.position.x, 6f, 8f);
         Assert.False(Vcam(rockOnly).enabled);
         Assert.True(Vcam(once).enabled);
 
-        Walk(1, 1.3f);
+        Play.Walk(1, 1.3f);
         Assert.True(player.transform.position.x > 13f);
         Assert.False(Vcam(once).enabled);
         Assert.False(once.GetComponent<Collider2D>().enabled);
@@ -77,7 +70,7 @@ public class CameraTests
         Assert.False(Vcam(exitOnly).enabled);
         Assert.True(exitOnly.GetComponent<Collider2D>().enabled);
 
-        Walk(-1, 1.3f);
+        Play.Walk(-1, 1.3f);
         Assert.InRange(player.transform.position.x, 6f, 8f);
         Assert.False(Vcam(once).enabled);
         Assert.Empty(Engine.Exceptions);
@@ -93,11 +86,11 @@ public class CameraTests
         zone.transform.position = new Vector3(6, 1, -20);
         zone.GetComponent<CameraFixer>().zoom = true;
 
-        Walk(1, 1f);
+        Play.Walk(1, 1f);
         Engine.Run(1f);
         Assert.Equal(-20f, cam.position.z, 3);
 
-        Walk(1, 1.2f);
+        Play.Walk(1, 1.2f);
         Engine.Run(1f);
         Assert.Equal(-10f, cam.position.z, 3);
         Assert.Empty(Engine.Exceptions);
@@ -144,7 +137,7 @@ public class CameraTests
         Assert.NotNull(a.GetComponent<TargetGroupPoint>());
         Assert.Single(b.GetComponents<TargetGroupPoint>());
 
-        Walk(1, 1.8f);
+        Play.Walk(1, 1.8f);
         Assert.True(player.transform.position.x > 8.5f);
         Assert.InRange(a.transform.position.y, 1.5f, 6.5f);
         Assert.True(a.transform.position.x > 6f);

@@ -58,10 +58,8 @@ public class MechanicsTests
 
     static void Walk(float x, float seconds)
     {
-        Hold("MoveHorizontal", new Vector2(x, 0));
-        Run(seconds);
-        Hold("MoveHorizontal", Vector2.zero);
-        Run(0.5f);
+        Play.Walk(x, seconds);
+        Run(0.2f);
     }
 
     static void Use()

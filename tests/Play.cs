@@ -18,6 +18,15 @@ public static class Play
         Engine.Run(4f);
     }
 
+    /// <summary>Holds the stick this way for the time given, then lets go and lets the player settle.</summary>
+    public static void Walk(float x, float seconds)
+    {
+        Engine.Hold("MoveHorizontal", new Vector2(x, 0));
+        Engine.Run(seconds);
+        Engine.Hold("MoveHorizontal", Vector2.zero);
+        Engine.Run(0.3f);
+    }
+
     /// <summary>From a fresh menu into level1 with a new game in the slot; returns the player.</summary>
     public static actorObject NewGame(int slot = 1)
     {

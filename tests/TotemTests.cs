@@ -94,13 +94,6 @@ public class TotemTests
         return achievement;
     }
 
-    static void Walk(float x, float seconds)
-    {
-        Engine.Hold("MoveHorizontal", new Vector2(x, 0));
-        Engine.Run(seconds);
-        Engine.Hold("MoveHorizontal", Vector2.zero);
-        Engine.Run(0.3f);
-    }
 
     static void Pause()
     {
@@ -135,6 +128,7 @@ public class TotemTests
         Engine.Run(2.1f);
         Near(new Vector3(-2, 2, -5), player.transform.position);
         Near(new Vector3(8, 2, -5), totem.TotemObj.transform.position);
+        Assert.Equal(1f, FMODUnity.RuntimeManager.GlobalParameters["Focus"], 3);
 
         TakeTotem(player, totem);
         Near(stood, player.transform.position);
@@ -147,6 +141,7 @@ public class TotemTests
         Assert.Equal(new[] { "SoulEmpty", "SoulEmpty", "SoulRed" }, Icons(canvas.RescuedSoulsPanel.transform));
         Assert.Equal(1f, canvas.RescuedSoulsCanvasGroup.alpha);
         Assert.False(Achieved("CHAPTER1_ALL_HARD_SOULS"));
+        Assert.Equal(0f, FMODUnity.RuntimeManager.GlobalParameters["Focus"], 3);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -225,7 +220,7 @@ public class TotemTests
         SteamManager.Initialized = true;
         Zone("ACH_ZONE", 2);
 
-        Walk(1, 0.5f);
+        Play.Walk(1, 0.5f);
 
         Assert.True(Achieved("ACH_ZONE"));
         Assert.Empty(Engine.Exceptions);
@@ -245,11 +240,11 @@ public class TotemTests
         Assert.False(Achieved("ACH_ZONE"));
 
         SteamManager.Initialized = false; // the player's report goes nowhere, and the zone is spent
-        Walk(1, 0.5f);
+        Play.Walk(1, 0.5f);
         SteamManager.Initialized = true;
         Assert.False(Achieved("ACH_ZONE"));
-        Walk(-1, 0.5f);
-        Walk(1, 0.5f);
+        Play.Walk(-1, 0.5f);
+        Play.Walk(1, 0.5f);
         Assert.False(Achieved("ACH_ZONE"));
         Assert.Empty(Engine.Exceptions);
     }
