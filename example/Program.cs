@@ -82,7 +82,8 @@ public static class Program
     public static string Status()
     {
         GameObject player = GameObject.FindGameObjectWithTag("Player");
-        string state = GameController.Instance != null ? GameController.Instance.CurrentGameState.ToString() : "-";
+        GameController game = GameController.Instance;
+        string state = game == null ? "-" : game.CurrentGameState + (game.gamePaused ? " (paused)" : "");
         string position = player != null ? string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})",
             player.transform.position.x, player.transform.position.y) : "-";
         return string.Format("scene {0} | state {1} | player {2}", SceneManager.GetActiveScene().name, state, position);
