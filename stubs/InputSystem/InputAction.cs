@@ -124,13 +124,6 @@ namespace UnityEngine.InputSystem
             return action;
         }
 
-        public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
-        {
-            var action = actions.Find(a => a.name == actionNameOrId);
-            if (action == null && throwIfNotFound) throw new ArgumentException("No action " + actionNameOrId + " in map " + name);
-            return action;
-        }
-
         public void Enable()
         {
             foreach (var a in actions) a.Enable();

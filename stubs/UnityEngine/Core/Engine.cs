@@ -124,7 +124,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.unscaledDelta = dt;
             Time.delta = dt * Time.timeScale;
-            Time.unscaledTimeD += dt;
             Time.realtimeD += dt;
             Time.timeD += Time.delta;
 

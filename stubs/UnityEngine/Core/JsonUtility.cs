@@ -53,11 +53,6 @@ namespace UnityEngine
             return JsonConvert.DeserializeObject(json, type, Settings);
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
-        }
-
         internal static bool IsSerializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal))

@@ -31,8 +31,6 @@ namespace UnityEngine
 
         internal virtual void SetName(string value) => objectName = value;
 
-        public int GetInstanceID() => id;
-
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
         public override bool Equals(object other) => other == null ? destroyed : other is Object o && this == o;

@@ -74,23 +74,11 @@ namespace UnityEngine
             return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            DeleteKeyOnly(key);
-            Save();
-        }
-
         static void DeleteKeyOnly(string key)
         {
             Data.ints.Remove(key);
             Data.floats.Remove(key);
             Data.strings.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
-            Save();
         }
 
         public static void Save()

@@ -105,8 +105,6 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount => loaded.Count;
 
-        public static int sceneCountInBuildSettings => registered.Count;
-
         public static Scene GetActiveScene() => new Scene(active);
 
         public static bool SetActiveScene(Scene scene)
@@ -122,8 +120,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
 
         public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(s => s.name == name));
-
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
         {

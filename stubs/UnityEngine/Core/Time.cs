@@ -4,7 +4,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double timeD;
-        internal static double unscaledTimeD;
         internal static double fixedTimeD;
         internal static double realtimeD;
         internal static float delta;
@@ -18,10 +17,6 @@ namespace UnityEngine
 
         public static float time => (float)(inFixedStep ? fixedTimeD : timeD);
 
-        public static float unscaledTime => (float)unscaledTimeD;
-
-        public static float realtimeSinceStartup => (float)realtimeD;
-
         public static float timeScale { get; set; } = 1f;
 
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -30,7 +25,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            timeD = unscaledTimeD = fixedTimeD = realtimeD = 0;
+            timeD = fixedTimeD = realtimeD = 0;
             delta = unscaledDelta = 0f;
             inFixedStep = false;
             timeScale = 1f;

@@ -80,14 +80,6 @@ namespace UnityEngine
 
         public bool IsChildOf(Transform p) => this == p || (parentValue != null && parentValue.IsChildOf(p));
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray())
-            {
-                c.SetParent(null);
-            }
-        }
-
         // Path of child names ("a/b"); inactive children are found too.
         public Transform Find(string n)
         {
@@ -259,13 +251,6 @@ namespace UnityEngine
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-
-        // Kept as the local x/y position, as if the anchors sat at the parent's centre.
-        public Vector2 anchoredPosition
-        {
-            get => new Vector2(localPos.x, localPos.y);
-            set => localPos = new Vector3(value.x, value.y, localPos.z);
-        }
 
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }

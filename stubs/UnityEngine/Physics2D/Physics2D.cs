@@ -56,17 +56,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector2 gravity = new Vector2(0f, -9.81f);
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            PhysicsWorld2D.ignoredLayers[layer1, layer2] = ignore;
-            PhysicsWorld2D.ignoredLayers[layer2, layer1] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return PhysicsWorld2D.ignoredLayers[layer1, layer2];
-        }
-
         // Hits sorted by distance; a ray starting inside a collider hits it at distance 0.
         public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {

@@ -10,7 +10,6 @@ namespace UnityEngine
 
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
-        internal static readonly bool[,] ignoredLayers = new bool[32, 32];
 
         class Contact
         {
@@ -48,7 +47,6 @@ namespace UnityEngine
             colliders.Clear();
             bodies.Clear();
             contacts.Clear();
-            System.Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
             Physics2D.gravity = new Vector2(0f, -9.81f);
         }
 
@@ -90,8 +88,7 @@ namespace UnityEngine
 
         static bool Solid(int i, int j)
         {
-            return !live[i].isTrigger && !live[j].isTrigger && !ReferenceEquals(owners[i], owners[j])
-                && !ignoredLayers[live[i].gameObject.layer, live[j].gameObject.layer];
+            return !live[i].isTrigger && !live[j].isTrigger && !ReferenceEquals(owners[i], owners[j]);
         }
 
         // Pushes each solid collider of the body out of the others it overlaps, the largest overlap first.
@@ -195,7 +192,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Rigidbody2D ri = owners[i], rj = owners[j];
-                    if (ReferenceEquals(ri, rj) || ignoredLayers[live[i].gameObject.layer, live[j].gameObject.layer])
+                    if (ReferenceEquals(ri, rj))
                     {
                         continue;
                     }

@@ -94,14 +94,6 @@ namespace UnityEngine.Playables
             paused?.Invoke(this);
         }
 
-        public void Resume()
-        {
-            if (playableGraph.IsValid())
-            {
-                Play();
-            }
-        }
-
         // Ends playback: the graph is destroyed and the time goes back to the start.
         public void Stop()
         {
@@ -126,24 +118,6 @@ namespace UnityEngine.Playables
                 Build();
             }
             ProcessGraph(0f);
-        }
-
-        public void RebuildGraph()
-        {
-            bool wasPlaying = state == PlayState.Playing;
-            if (wasPlaying)
-            {
-                Halt();
-            }
-            if (playableGraph.IsValid())
-            {
-                playableGraph.Destroy();
-                playableGraph = default;
-            }
-            if (wasPlaying)
-            {
-                Play();
-            }
         }
 
         public Object GetGenericBinding(Object key)

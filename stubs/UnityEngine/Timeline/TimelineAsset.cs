@@ -9,8 +9,6 @@ namespace UnityEngine.Timeline
     {
         readonly List<TrackAsset> tracks = new List<TrackAsset>();
 
-        public int outputTrackCount => tracks.Count;
-
         // The end of the last clip or marker.
         public override double duration
         {
@@ -43,11 +41,6 @@ namespace UnityEngine.Timeline
         public IEnumerable<TrackAsset> GetOutputTracks()
         {
             return tracks;
-        }
-
-        public IEnumerable<TrackAsset> GetRootTracks()
-        {
-            return tracks.FindAll(t => t.parent == null);
         }
 
         // A root playable fed by one mixer per unmuted track; each mixer's input i is the playable of clip i.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems: UIBehaviour, the EventSystem that keeps the selected object, and the input module base.
+// Stand-in for UnityEngine.EventSystems: UIBehaviour and the EventSystem that keeps the selected object.
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
@@ -6,13 +6,6 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive()
         {
             return isActiveAndEnabled;
-        }
-    }
-
-    public abstract class BaseInputModule : UIBehaviour
-    {
-        public virtual void Process()
-        {
         }
     }
 

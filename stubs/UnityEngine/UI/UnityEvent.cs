@@ -32,11 +32,6 @@ namespace UnityEngine.Events
         {
             return m_Calls == null ? Array.Empty<Delegate>() : m_Calls.ToArray();
         }
-
-        public void RemoveAllListeners()
-        {
-            m_Calls?.Clear();
-        }
     }
 
     [Serializable]

@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0f;
         public Color GetColor(string name) => values.TryGetValue(name, out object v) && v is Color c ? c : Color.white;
-        public Vector4 GetVector(string name) => values.TryGetValue(name, out object v) && v is Vector4 c ? c : default;
     }
 
     public class Shader : Object

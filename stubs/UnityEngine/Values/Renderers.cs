@@ -51,11 +51,6 @@ namespace UnityEngine
         {
             block = properties == null ? null : properties.Copy();
         }
-
-        public void GetPropertyBlock(MaterialPropertyBlock dest)
-        {
-            dest.CopyFrom(block);
-        }
     }
 
     public class SpriteRenderer : Renderer
