@@ -9,9 +9,10 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Program
 {
+    const string Usage = "commands: slot N, right S, left S, jump, use, menu, wait S, quit";
+
     public static void Main()
     {
-        Engine.Reset();
         Scenes.Register();
         SceneManager.LoadScene("MainMenu");
         Engine.Run(4f);
@@ -24,8 +25,11 @@ public static class Program
                 continue;
             if (words[0] == "quit")
                 break;
-            float arg = words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f;
-            Do(words[0], arg);
+            float arg = 1f;
+            if (words.Length > 1 && !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out arg))
+                Console.WriteLine(Usage);
+            else
+                Do(words[0], arg);
             Console.WriteLine(Status());
         }
     }
@@ -58,22 +62,24 @@ public static class Program
                 Engine.Run(arg);
                 break;
             default:
-                Console.WriteLine("commands: slot N, right S, left S, jump, use, menu, wait S, quit");
+                Console.WriteLine(Usage);
                 break;
         }
     }
 
     /// <summary>
     /// Clicks slot N's button on the main menu; the decoration animation's event then starts the
-    /// game, and the loader loads the level.
+    /// game, and the loader loads the level. With no slot N it stays in the menu.
     /// </summary>
     public static void StartSlot(int n)
     {
-        foreach (SaveSlot slot in UnityEngine.Object.FindObjectsOfType<SaveSlot>())
+        SaveSlot slot = Array.Find(UnityEngine.Object.FindObjectsOfType<SaveSlot>(), s => s.SlotNum == n);
+        if (slot == null)
         {
-            if (slot.SlotNum == n)
-                slot.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Console.WriteLine(Usage);
+            return;
         }
+        slot.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Engine.Run(1f);
         CanvasHelperMainMenu.Instance.DecorationAnim.gameObject.SendMessage("LoadScene");
         Engine.Run(7f);

@@ -67,6 +67,7 @@ public static class Scenes
     static void BuildMainMenu()
     {
         Managers();
+        Make("SteamBuild", null).AddComponent<SteamBuild>().version = "1.0";
         var canvas = Make("MenuCanvas", null);
         var menu = canvas.AddComponent<CanvasHelperMainMenu>();
         menu.MenuDisplayOnAwake = true;
@@ -89,6 +90,7 @@ public static class Scenes
         menu.FistSelectedObject = slots.transform.GetChild(0).gameObject;
         Btn("btnBack", Panel("pnlOptions", canvas.transform), menu.FnBack);
         menu.breadcrumbs = Text("breadcrumbs", canvas.transform);
+        Text("version", canvas.transform).gameObject.AddComponent<version>();
         menu.LoadingCanvas = Make("Loading", null).AddComponent<CanvasGroup>();
         menu.Fader = Make("Fader", null).AddComponent<CanvasGroup>();
         var decoration = Make("Decoration", null, typeof(Animator), typeof(MenuAnimatorHelper));
@@ -227,5 +229,13 @@ public static class Scenes
         ground.layer = LayerMask.NameToLayer("Terrain");
         ground.transform.position = new Vector3(0, -0.5f, 0);
         ground.AddComponent<BoxCollider2D>().size = new Vector2(200, 1);
+
+        // The level begins inside its chapter's zone.
+        var chapter = Make("Chapter1", null);
+        chapter.transform.position = PlayerStart;
+        var zone = chapter.AddComponent<BoxCollider2D>();
+        zone.size = new Vector2(2, 2);
+        zone.isTrigger = true;
+        chapter.AddComponent<ChapterStuff>().Chapter = Resources.Load<GameChapter>("Chapters/1");
     }
 }

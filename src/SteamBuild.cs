@@ -6,10 +6,11 @@ public class SteamBuild : MonoBehaviour {
     public string version;
 	// Use this for initialization
 	void Start () {
-		// Flags the Steam build for other scripts. The version comes from the same PlayerPrefs key
-		// the version label reads.
+		// Flags the Steam build for other scripts. The version is stored under the PlayerPrefs key
+		// the version label reads, and read back from it.
 		StaticClass.SteamBuild = true;
 
+		PlayerPrefs.SetString("VersionNumber", version);
 		StaticClass.VersionNum = PlayerPrefs.GetString("VersionNumber");
 
 		Debug.Log (SteamUser.GetSteamID ());

@@ -301,14 +301,14 @@ public class MechanicsTests
         actorObject player = Play.NewGame();
         AddScene("level2", () =>
         {
-            Zone<ChapterStuff>("Chapter2", 7).Chapter = Resources.Load<GameChapter>("Chapters/2");
-            Zone<NextLevelLoader>("Unload2", 11).Unload = true;
+            Zone<ChapterStuff>("Chapter2", 9).Chapter = Resources.Load<GameChapter>("Chapters/2");
+            Zone<NextLevelLoader>("Unload2", 13).Unload = true;
         });
-        var first = Zone<ChapterStuff>("Chapter3", 1);
+        var first = Zone<ChapterStuff>("Chapter3", 3);
         first.Chapter = Resources.Load<GameChapter>("Chapters/3");
-        Zone<NextLevelLoader>("Unload1", 2).Unload = true;
-        Zone<NextLevelLoader>("Load2", 3).SceneToLoad = "level2";
-        Walk(1, 0.6f);
+        Zone<NextLevelLoader>("Unload1", 4).Unload = true;
+        Zone<NextLevelLoader>("Load2", 5).SceneToLoad = "level2";
+        Walk(1, 1f);
         var save = SaveGameData.Instance;
         Assert.Equal("3", save.ActiveChapterObjName);
         Assert.Equal(3, SceneManager.sceneCount);

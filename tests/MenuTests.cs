@@ -1,3 +1,5 @@
+using Console = System.Console;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using TMPro;
@@ -187,10 +189,36 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheNextStartKeepsTheSettingsAndTypedMistakesStayInTheMenu()
+    {
+        Play.Menu();
+        CanvasHelperMainMenu.Instance.ChangeLanguage("FR");
+        string prefs = Path.Combine(Application.persistentDataPath, "playerprefs.json");
+        string kept = File.ReadAllText(prefs);
+        Engine.Reset(); // the program ends: its world goes, its files stay
+        File.WriteAllText(prefs, kept);
+        TextReader input = Console.In;
+        TextWriter output = Console.Out;
+        var printed = new StringWriter();
+        Console.SetIn(new StringReader("slot 7\nright two\nquit\n"));
+        Console.SetOut(printed);
+        Program.Main();
+        Console.SetIn(input);
+        Console.SetOut(output);
+
+        Assert.Equal("Emplacement vide", Slot(1).Empty.GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("1.0", GameObject.Find("version").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(2, printed.ToString().Split("commands:").Length - 1);
+        Assert.False(ES3.FileExists("SaveFile0.es3"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void LabelsShowVersionAndFrameRate()
     {
         Engine.Reset();
-        PlayerPrefs.SetString("VersionNumber", "1.0.7");
+        Scenes.Make("SteamBuild").AddComponent<SteamBuild>().version = "1.0.7";
         var ui = Scenes.Text("version", null);
         ui.gameObject.AddComponent<version>();
         var world = Scenes.Make("version3d").AddComponent<TextMeshPro>();

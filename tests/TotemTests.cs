@@ -37,16 +37,17 @@ public class TotemTests
         return totem;
     }
 
-    /// <summary>A new game whose start lies in the zone of Chapters/chapter, the level's chapter.</summary>
+    /// <summary>
+    /// A new game with no Steam build, whose start lies in the zone of Chapters/chapter: level1's
+    /// zone, re-armed with that chapter.
+    /// </summary>
     static actorObject NewGameInChapter(int chapter)
     {
-        StaticClass.SteamBuild = false;
         actorObject player = Play.NewGame(1);
-        var zone = Scenes.Make("ChapterZone", null, typeof(BoxCollider2D));
-        zone.GetComponent<BoxCollider2D>().isTrigger = true;
-        zone.GetComponent<BoxCollider2D>().size = new Vector2(4, 4);
-        zone.transform.position = player.transform.position;
-        zone.AddComponent<ChapterStuff>().Chapter = Resources.Load<GameChapter>("Chapters/" + chapter);
+        StaticClass.SteamBuild = false;
+        var zone = UnityEngine.Object.FindObjectOfType<ChapterStuff>();
+        zone.Chapter = Resources.Load<GameChapter>("Chapters/" + chapter);
+        zone.deactivate();
         Engine.Run(0.1f);
         return player;
     }
@@ -116,7 +117,8 @@ public class TotemTests
     [Fact]
     public void TakingATotemRescuesItsSoulAndShowsTheChaptersSouls()
     {
-        actorObject player = NewGameInChapter(1);
+        actorObject player = Play.NewGame(1); // level1 begins in the zone of Chapters/1
+        StaticClass.SteamBuild = false;
         Totem totem = BuildTotem("2;Red;0", 3, TotemType.Red);
         SteamManager.Initialized = true; // signed in, but no Steam build: nothing is sent
         Engine.Tick();
