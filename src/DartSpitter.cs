@@ -18,8 +18,8 @@ public class DartSpitter : MonoBehaviour
     public DartSpitterActivateReaction ActivateReaction = DartSpitterActivateReaction.OnOff;
 
     /// <summary>
-    /// Used as a threshold on rotate requests, not on darts fired; with 3, every third RotateCanon
-    /// call turns the wheel.
+    /// In FireAndRotate, the darts fired before the wheel turns; with 3, every third shot turns it.
+    /// RotateCanonExternal requests count toward the same threshold.
     /// </summary>
     [Range(1, 10)]
     public int RotateAfterNumberOfDarts = 1;
@@ -75,10 +75,12 @@ public class DartSpitter : MonoBehaviour
 
         if (countDown <= 0)
         {
-            if (ActivateReaction == DartSpitterActivateReaction.OnOff || ActivateReaction == DartSpitterActivateReaction.Fire)
+            if (ActivateReaction == DartSpitterActivateReaction.OnOff || ActivateReaction == DartSpitterActivateReaction.Fire || ActivateReaction == DartSpitterActivateReaction.FireAndRotate)
             {
                 countDown = Timer;
                 Fire();
+                if (ActivateReaction == DartSpitterActivateReaction.FireAndRotate)
+                    RotateCanon();
             }          
         }
     }

@@ -33,6 +33,9 @@ public class TrackParticleActivator : MonoBehaviour {
         } else if (speed == Vector2.zero && this.Moving) {
             this.Moving = false;
             this.triggerMovingParticles(false);
+            foreach (ParticleSystem particle in this._ParticlesWhenEnded) {
+                particle.Play();
+            }
         }
     }
 

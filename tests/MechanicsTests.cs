@@ -171,6 +171,24 @@ public class MechanicsTests
         Assert.Empty(Exceptions);
     }
 
+    [Fact]
+    public void SwitchDrivenTrackPlaysItsEndParticlesWhenItStops()
+    {
+        Play.NewGame();
+        var track = Track(ActivationBehaviour.OnOff);
+        var sparks = Child<ParticleSystem>(track);
+        track.gameObject.AddComponent<TrackParticleActivator>()._ParticlesWhenEnded = new[] { sparks };
+        var ia = Switch(0);
+        ia.TracksToActivate = new[] { On(track) };
+        On(ia);
+        Run(1);
+        Assert.False(sparks.isPlaying);
+        Run(1.5f);
+        Assert.Equal(4, X(track), 2);
+        Assert.True(sparks.isPlaying);
+        Assert.Empty(Exceptions);
+    }
+
     static Track Steps(TrackType type, TrackLoopMode loop, TrackBehaviourOnOff option = 0)
     {
         var mover = Obj("Steps", 0).AddComponent<TrackObjectMover>();
@@ -247,6 +265,24 @@ public class MechanicsTests
         cannon.Dart.tag = "Hazard";
         Run(1);
         Assert.Contains(RuntimeManager.OneShots, e => e.Path.EndsWith("sfx_player_dying"));
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void FireAndRotateCannonFiresOnItsTimerAndTurnsAfterTheSetDarts()
+    {
+        Play.NewGame();
+        var cannon = Cannon(DartSpitterActivateReaction.FireAndRotate);
+        cannon.startActive = true;
+        cannon.Timer = 1;
+        cannon.RotateAfterNumberOfDarts = 2;
+        On(cannon);
+        Run(1.1f);
+        var first = Assert.Single(Object.FindObjectsOfType<Dart>());
+        Assert.Equal(0, cannon.CannonWheel.transform.eulerAngles.z, 1);
+        Run(1.4f);
+        Assert.Contains(Object.FindObjectsOfType<Dart>(), d => d != first);
+        Assert.Equal(45, cannon.CannonWheel.transform.eulerAngles.z, 1);
         Assert.Empty(Exceptions);
     }
 
