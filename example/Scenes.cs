@@ -162,7 +162,11 @@ public static class Scenes
 
         Make("GameController", null, typeof(GameController));
 
-        BuildPlayer();
+        // The player's camera follows a target group that holds the player.
+        var group = Make("TargetGroup", null).AddComponent<Cinemachine.CinemachineTargetGroup>();
+        group.AddMember(BuildPlayer().transform, 1, 0);
+        camManager.PlayerCam = Make("PlayerCam", null).AddComponent<Cinemachine.CinemachineVirtualCamera>();
+        camManager.PlayerCam.Follow = group.transform;
     }
 
     /// <summary>A menu screen: a CanvasGroup whose MenuPanelManager links its buttons.</summary>

@@ -131,6 +131,7 @@ public class CameraManager : Singleton<CameraManager>
 
     public void AddTarget(Transform obj, float smoothSpeed)
     {
+        TargetGroupAdd(obj, 0, 1, smoothSpeed);
     }
 
     public void RemoveTarget(Transform obj)
@@ -140,6 +141,8 @@ public class CameraManager : Singleton<CameraManager>
 
     public void RemoveTarget(Transform obj, float smoothSpeed)
     {
+        SetTargetWeight(obj, 0, smoothSpeed);
+        DOVirtual.DelayedCall(smoothSpeed, () => TargetGroupRemove(obj), false);
     }
 
     public void SetRoom(Transform obj, float smoothSpeed)
@@ -155,16 +158,33 @@ public class CameraManager : Singleton<CameraManager>
         prevSpeed = 0;
     }
 
+    // The target group that the player's camera follows.
+    private CinemachineTargetGroup TargetGroup
+    {
+        get { return PlayerCam.Follow.GetComponent<CinemachineTargetGroup>(); }
+    }
+
     public void TargetGroupAdd(Transform obj, float StartWeight, float EndWeight, float Speed)
     {
+        TargetGroup.AddMember(obj, StartWeight, 0);
+        SetTargetWeight(obj, EndWeight, Speed);
     }
 
     public void TargetGroupRemove(Transform obj)
     {
+        TargetGroup.RemoveMember(obj);
     }
 
+    // Tweens a member's weight; a transform that is not a member is left alone.
     public void SetTargetWeight(Transform obj, float weight, float speed)
     {
+        CinemachineTargetGroup group = TargetGroup;
+        if (group.FindMember(obj) < 0) return;
+        DOTween.To(() => group.m_Targets[group.FindMember(obj)].weight, w =>
+        {
+            int index = group.FindMember(obj);
+            if (index >= 0) group.m_Targets[index].weight = w;
+        }, weight, speed);
     }
 
     public void SetMainCamPriority(int priority)

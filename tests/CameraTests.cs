@@ -122,7 +122,7 @@ public class CameraTests
     }
 
     [Fact]
-    public void TargetGroupPointsSlideToThePlayerOnExitThenReturn()
+    public void TargetGroupZoneHandsTheCameraToItsPointsThenSlidesThemBack()
     {
         actorObject player = Play.NewGame();
         var zone = Scenes.Make("Bounds", null);
@@ -137,7 +137,14 @@ public class CameraTests
         Assert.NotNull(a.GetComponent<TargetGroupPoint>());
         Assert.Single(b.GetComponents<TargetGroupPoint>());
 
-        Play.Walk(1, 1.8f);
+        // The player's camera follows the group; inside, the points take over from the player.
+        var group = CameraManager.Instance.PlayerCam.Follow.GetComponent<CinemachineTargetGroup>();
+        Func<GameObject, float> weight = go => group.m_Targets[group.FindMember(go.transform)].weight;
+        Play.Walk(1, 1f);
+        Engine.Run(5f);
+        Assert.Equal(new[] { 0f, 1f, 1f }, new[] { player.gameObject, a, b }.Select(weight));
+
+        Play.Walk(1, 0.8f);
         Assert.True(player.transform.position.x > 8.5f);
         Assert.InRange(a.transform.position.y, 1.5f, 6.5f);
         Assert.True(a.transform.position.x > 6f);
@@ -145,6 +152,8 @@ public class CameraTests
         Engine.Run(2f);
         Assert.True(a.transform.position == new Vector3(6, 7, 0));
         Assert.True(b.transform.position == new Vector3(6, 1, 0));
+        Assert.Equal(new[] { player.transform }, group.m_Targets.Select(t => t.target));
+        Assert.Equal(1f, weight(player.gameObject));
         Assert.Empty(Engine.Exceptions);
     }
 
