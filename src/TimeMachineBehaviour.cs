@@ -18,12 +18,14 @@ public class TimeMachineBehaviour : PlayableBehaviour
     public bool clipExecuted = false;
     public string markerToJumpTo;
     public float timeToJumpTo;
+    public ConditionChecker condition;
 
     /// <summary>
-    /// The clips carry no condition of their own, so a jump always happens.
+    /// A jump happens while the clip's scene checker allows continuing, or always when the clip has
+    /// no checker.
     /// </summary>
     public bool ConditionMet()
     {
-        return true;
+        return condition == null || condition.CanContinue();
     }
 }

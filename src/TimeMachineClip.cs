@@ -12,6 +12,7 @@ public class TimeMachineClip : PlayableAsset, ITimelineClipAsset
     public string markerLabel = "";
     public string markerToJumpTo = "";
     public float timeToJumpTo = 0f;
+    public ExposedReference<ConditionChecker> condition;
 
     public ClipCaps clipCaps
     {
@@ -25,6 +26,7 @@ public class TimeMachineClip : PlayableAsset, ITimelineClipAsset
         behaviour.action = action;
         behaviour.markerToJumpTo = markerToJumpTo;
         behaviour.timeToJumpTo = timeToJumpTo;
+        behaviour.condition = condition.Resolve(graph.GetResolver());
         return playable;
     }
 }

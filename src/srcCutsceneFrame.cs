@@ -40,14 +40,14 @@ public class srcCutsceneFrame : MonoBehaviour {
         return VoiceOver[index];
     }
 
-    // Start is called before the first frame update
-    private void Start() {
+    // Awake, as the manager reads the lines (startMusic) as soon as it activates the frame.
+    private void Awake() {
         if (VoiceOver.Length == 0)
-            VoiceOver[0] = new SubClass {
+            VoiceOver = new[] { new SubClass {
                 audio_id = "event:/voiceover/cutscene/EN/vo_cutscene1_1",
                 subtitle_id = "Diverted by her usual burden she travels. Far, and deep.",
                 music_parameter = 0
-            };
+            } };
     }
 
     /// <summary>

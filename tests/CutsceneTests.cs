@@ -180,6 +180,27 @@ public class CutsceneTests : IDisposable
     }
 
     [Fact]
+    public void TimeMachineLoopsBackWhileTheCheckerIsNotValidThenPlaysOn()
+    {
+        Cutscene();
+        var checker = Scenes.Make("Checker", null).AddComponent<ConditionChecker>();
+        director.SetReferenceValue(new PropertyName("checker"), checker);
+        var track = timeline.CreateTrack<TimeMachineTrack>(null);
+        Clip<TimeMachineClip>(track, 0, 0.5).markerLabel = "loop";
+        var back = Clip<TimeMachineClip>(track, 1, 0.5);
+        (back.action, back.markerToJumpTo, back.condition.exposedName) = (TM.JumpToMarker, "loop", new PropertyName("checker"));
+        Engine.Tick();
+        director.Play();
+
+        Engine.Run(3f);
+        Assert.Equal(PlayState.Playing, director.state);
+        Assert.InRange(director.time, 0, 1.05);
+        checker.valid = true;
+        Engine.Run(1f);
+        Assert.Equal(PlayState.Paused, director.state);
+    }
+
+    [Fact]
     public void VideoIsPreparedAheadPlayedInsideAndStoppedAfter()
     {
         Cutscene();
@@ -236,6 +257,21 @@ public class CutsceneTests : IDisposable
         Engine.Run(5f);
         Assert.Equal((GameState.Play, PlayerState.Playing), States);
         Assert.Equal((false, 0f, 0f, PLAYBACK_STATE.STOPPED), (camera.enabled, Bars, UI.fader_img.color.a, Sound(Music)));
+    }
+
+    [Fact]
+    public void SlideshowFrameWithoutLinesPlaysItsDefaultLineAndControlReturns()
+    {
+        Play.NewGame();
+        var loader = Scenes.Make("CutsceneLoader", null).AddComponent<srcCutsceneLoader>();
+        loader.ScenesToLoad = new[] { Frame("one", "lt_play"), Frame("silent") };
+        loader.LaunchScene();
+
+        Engine.Run(11f);
+        Assert.Equal(GameState.PlayingCutscene, States.Item1);
+        Jump();
+        Engine.Run(2f);
+        Assert.Equal((GameState.Play, PlayerState.Playing), States);
     }
 
     [Fact]
