@@ -198,6 +198,7 @@ public class CutsceneTests : IDisposable
         checker.valid = true;
         Engine.Run(1f);
         Assert.Equal(PlayState.Paused, director.state);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -272,6 +273,7 @@ public class CutsceneTests : IDisposable
         Jump();
         Engine.Run(2f);
         Assert.Equal((GameState.Play, PlayerState.Playing), States);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
