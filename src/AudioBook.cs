@@ -17,11 +17,8 @@ public class AudioBook {
 
     // SFX
     public const string sfx_environment_rope = "event:/sfx/environment_rope/sfx_environment_rope";
-    /// <summary>
-    /// These two paths start with a leading "/" and share the same value, unlike the other entries.
-    /// </summary>
-    public const string sfx_environment_thunder = "/event:/sfx/environment/sfx_environment_thunder";
-    public const string sfx_environment_earthquake = "/event:/sfx/environment/sfx_environment_thunder";
+    public const string sfx_environment_thunder = "event:/sfx/environment/sfx_environment_thunder";
+    public const string sfx_environment_earthquake = "event:/sfx/environment/sfx_environment_earthquake";
     public const string sfx_hazard_flamethrower = "event:/sfx/hazard/sfx_hazard_flamethrower";
     public const string sfx_hazard_saw_moving = "event:/sfx/hazard/sfx_hazard_saw_moving";
     public const string sfx_hazard_saw_spining = "event:/sfx/hazard/sfx_hazard_saw_spining";
@@ -54,9 +51,9 @@ public class AudioBook {
     public const string amb_rain = "event:/soundscape/ambience/amb_rain";
 
     // VOICEOVER
-    public const string vo_cutscene1_1 = "event:/voiceover/cutscene/event:/{0}/vo_cutscene1_1";
-    public const string vo_cutscene1_2 = "event:/voiceover/cutscene/event:/{0}/vo_cutscene1_2";
-    public const string vo_cutscene1_3 = "event:/voiceover/cutscene/event:/{0}/vo_cutscene1_3";
-    public const string vo_cutscene1_4 = "event:/voiceover/cutscene/event:/{0}/vo_cutscene1_4";
-    public const string vo_cutscene1_5 = "event:/voiceover/cutscene/event:/{0}/vo_cutscene1_5";
+    public const string vo_cutscene1_1 = "event:/voiceover/cutscene/{0}/vo_cutscene1_1";
+    public const string vo_cutscene1_2 = "event:/voiceover/cutscene/{0}/vo_cutscene1_2";
+    public const string vo_cutscene1_3 = "event:/voiceover/cutscene/{0}/vo_cutscene1_3";
+    public const string vo_cutscene1_4 = "event:/voiceover/cutscene/{0}/vo_cutscene1_4";
+    public const string vo_cutscene1_5 = "event:/voiceover/cutscene/{0}/vo_cutscene1_5";
 }
