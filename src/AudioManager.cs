@@ -14,6 +14,7 @@ public class AudioManager : Singleton<AudioManager> {
 	PLAYBACK_STATE eventTemporaryMusicState;
 	IEnumerator GlobalParamCoroutine;
 	ChapterTitle eventTemporaryMusicTrigger;
+	bool eventTemporaryMusicPausedMain;
 
 	EventInstance SoundscapePause;
 	string SoundscapeCurrentParameter;
@@ -27,15 +28,18 @@ public class AudioManager : Singleton<AudioManager> {
 
 	#region Starting Function
 	void Update() {
-		// Polls every frame only while a trigger is waiting. The handle is released and the
-		// trigger notified once, when the timed music reaches STOPPED by itself; StopTimedMusic
-		// clears the trigger, so a manual stop never calls EndTrigger.
-		if (eventTemporaryMusic.isValid() && eventTemporaryMusicTrigger != null) {
+		// Polls every frame while timed music is held. The handle is released, paused gameplay
+		// music resumed and the trigger, if any, notified once, when the timed music reaches
+		// STOPPED by itself; StopTimedMusic clears the trigger, so a manual stop never calls
+		// EndTrigger.
+		if (eventTemporaryMusic.isValid()) {
 			eventTemporaryMusic.getPlaybackState(out eventTemporaryMusicState);
 			if (eventTemporaryMusicState == PLAYBACK_STATE.STOPPED) {
 				eventTemporaryMusic.release();
 				eventTemporaryMusic.clearHandle();
-				eventTemporaryMusicTrigger.EndTrigger();
+				if (eventTemporaryMusicPausedMain) mainMusicGameplay.setPaused(false);
+				eventTemporaryMusicPausedMain = false;
+				if (eventTemporaryMusicTrigger != null) eventTemporaryMusicTrigger.EndTrigger();
 				eventTemporaryMusicTrigger = null;
 			}
 		}
@@ -177,6 +181,7 @@ public class AudioManager : Singleton<AudioManager> {
 		RuntimeManager.AttachInstanceToGameObject(instance, gObj.GetComponent<Transform>(), gObj.GetComponent<Rigidbody>()); //Attach Sound to rigidbody
 		instance.setParameterByName("type", 0);
 		instance.start();
+		instance.release();
 	}
 
 	public void CheckpointGhostActivate(GameObject gObj) {
@@ -184,6 +189,7 @@ public class AudioManager : Singleton<AudioManager> {
 		RuntimeManager.AttachInstanceToGameObject(instance, gObj.GetComponent<Transform>(), gObj.GetComponent<Rigidbody>()); //Attach Sound to rigidbody
 		instance.setParameterByName("type", 1);
 		instance.start();
+		instance.release();
 	}
 
 	public void CheckpointGhostReset(Vector3 pos) {
@@ -225,15 +231,16 @@ public class AudioManager : Singleton<AudioManager> {
 				musicCutscene.getPlaybackState(out tempState);
 				if (tempState != PLAYBACK_STATE.STOPPED) {
 					musicCutscene.stop(STOP_MODE.ALLOWFADEOUT);
-					musicCutscene.release();
 				}
+				musicCutscene.release();
 			}
 			musicCutscene = RuntimeManager.CreateInstance(cutMusic);
 			musicCutscene.start();
+			musicCutsceneParam = 0;
 		}
 
-		// The cached value starts at 0, so a first call with frame 0 never sends the parameter and
-		// the event keeps its authored default.
+		// The cached value starts at 0 for each new instance, so a first call with frame 0 never
+		// sends the parameter and the event keeps its authored default.
 		if (cutParam != musicCutsceneParam) {
 			musicCutsceneParam = cutParam;
 			musicCutscene.setParameterByName("frame", cutParam);
@@ -249,14 +256,13 @@ public class AudioManager : Singleton<AudioManager> {
 			musicCutscene.getPlaybackState(out tempState);
 			if (tempState != PLAYBACK_STATE.STOPPED) {
 				musicCutscene.stop(STOP_MODE.ALLOWFADEOUT);
-				musicCutscene.release();
-
-				// The event and parameter caches are cleared only when the instance was still
-				// playing; if it had already stopped, the next call with the same reference will
-				// not start it again.
-				musicCutsceneEvent = musicCutsceneEmpty;
-				musicCutsceneParam = 0;
 			}
+			musicCutscene.release();
+
+			// The event and parameter caches are cleared, so the next call with the same
+			// reference starts it again.
+			musicCutsceneEvent = musicCutsceneEmpty;
+			musicCutsceneParam = 0;
 		}
 
 		// This unpause is repeated by BusPlayingCutscenes(false) below; either one resumes
@@ -298,6 +304,10 @@ public class AudioManager : Singleton<AudioManager> {
 	float prevSoundscape_parTime;
 
 	public void SetAndPlaySoundscape(string NewSoundscape) {
+		if (Soundscape.isValid()) {
+			Soundscape.stop(STOP_MODE.ALLOWFADEOUT);
+			Soundscape.release();
+		}
 		Soundscape = RuntimeManager.CreateInstance(NewSoundscape);
 		Soundscape.start();
 	}
@@ -450,8 +460,8 @@ public class AudioManager : Singleton<AudioManager> {
 		float startPosition;
 		RuntimeManager.StudioSystem.getParameterByName(name, out startPosition);
 
-		// As with event parameters, the final frame stops short of the target value; a zero time
-		// is handled by the caller setting the value directly.
+		// As with event parameters, the target value is set once the loop ends; a zero time is
+		// handled by the caller setting the value directly.
 		for (var timePassed = 0f; timePassed < time; timePassed += Time.deltaTime) {
 			timePercentage = timePassed / time;
 			location = Mathf.Lerp(startPosition, value, timePercentage);
@@ -459,6 +469,7 @@ public class AudioManager : Singleton<AudioManager> {
 			RuntimeManager.StudioSystem.setParameterByName(name, location);
 			yield return 0;
 		}
+		RuntimeManager.StudioSystem.setParameterByName(name, value);
 	}
 	#endregion
 
@@ -495,9 +506,8 @@ public class AudioManager : Singleton<AudioManager> {
 			float startPosition;
 			audioToInterpolate.getParameterByName(name, out startPosition);
 
-			// The loop ends before timePassed reaches time, so the last value set is just short of
-			// the target. For example, a 1 s ramp from 0 to 10 at 0.25 s steps sets 0, 2.5, 5 and
-			// 7.5, never 10.
+			// The loop ends before timePassed reaches time, so the target is set once it ends. For
+			// example, a 1 s ramp from 0 to 10 at 0.25 s steps sets 0, 2.5, 5, 7.5 and then 10.
 			for (var timePassed = 0f; timePassed < time; timePassed += Time.deltaTime) {
 				timePercentage = timePassed / time;
 				location = Mathf.Lerp(startPosition, value, timePercentage);
@@ -505,6 +515,7 @@ public class AudioManager : Singleton<AudioManager> {
 				audioToInterpolate.setParameterByName(name, location);
 				yield return 0;
 			}
+			audioToInterpolate.setParameterByName(name, value);
 
 			// Releasing after the ramp keeps the sound playing until it stops, but clears the
 			// coroutine's copy of the handle; the field that started the ramp still holds the same
@@ -541,9 +552,9 @@ public class AudioManager : Singleton<AudioManager> {
 	}
 
 	public void StopGameplayMusic() {
-		menuMusic.getPlaybackState(out tempState);
+		mainMusicGameplay.getPlaybackState(out tempState);
 		if (tempState != PLAYBACK_STATE.STOPPED) {
-			menuMusic.stop(STOP_MODE.ALLOWFADEOUT);
+			mainMusicGameplay.stop(STOP_MODE.ALLOWFADEOUT);
 		}
 	}
 	#endregion
@@ -555,12 +566,18 @@ public class AudioManager : Singleton<AudioManager> {
 	}
 
 	public void PlayTimedMusic(EventReference NewEvent, bool stopMainMusic) {
-		// This pauses the menu music instance, not gameplay music, and nothing here unpauses it
-		// when the timed music ends.
+		// Gameplay music is paused while the timed music plays, and resumed once that ends or is
+		// stopped.
 		if (stopMainMusic) {
-			menuMusic.setPaused(true);
+			mainMusicGameplay.setPaused(true);
+			eventTemporaryMusicPausedMain = true;
 		}
 
+		// A timed music still held is stopped and released before its handle is replaced.
+		if (eventTemporaryMusic.isValid()) {
+			eventTemporaryMusic.stop(STOP_MODE.ALLOWFADEOUT);
+			eventTemporaryMusic.release();
+		}
 		eventTemporaryMusic = RuntimeManager.CreateInstance(NewEvent);
 		eventTemporaryMusic.start();
 	}
@@ -574,6 +591,8 @@ public class AudioManager : Singleton<AudioManager> {
 		eventTemporaryMusic.release();
 		eventTemporaryMusic.clearHandle();
 		eventTemporaryMusicTrigger = null;
+		if (eventTemporaryMusicPausedMain) mainMusicGameplay.setPaused(false);
+		eventTemporaryMusicPausedMain = false;
 	}
 	#endregion
 
@@ -609,7 +628,7 @@ public class AudioManager : Singleton<AudioManager> {
 
 	#region Pause
 	/// <summary>
-	/// Created once in Start and reused for every pause; it is released only by StopAllSounds.
+	/// Created in Start and reused for every pause; StopAllSounds releases it and creates it again.
 	/// </summary>
 	void setSoundscapePause() {
 		SoundscapePause = RuntimeManager.CreateInstance("event:/music/menu/amb_menu_void");
@@ -659,9 +678,8 @@ public class AudioManager : Singleton<AudioManager> {
 			SetBusVolume(AudioBus.Master, 0, false);
 		}
 		else {
-			// Because GetBusVolume reads the live VCA level, unmuting after a mute reads 0 and
-			// stays silent; StartBusVolume gives the saved level instead.
-			SetBusVolume(AudioBus.Master, GetBusVolume(AudioBus.Master), false);
+			// The live VCA level is 0 while muted, so the saved level is restored.
+			SetBusVolume(AudioBus.Master, StartBusVolume(AudioBus.Master), false);
 		}
 	}
 
@@ -824,6 +842,7 @@ public class AudioManager : Singleton<AudioManager> {
 		if (SoundscapePause.isValid()) {
 			SoundscapePause.stop(STOP_MODE.IMMEDIATE);
 			SoundscapePause.release();
+			setSoundscapePause();
 		}
 
 		//stop Totem
@@ -837,6 +856,12 @@ public class AudioManager : Singleton<AudioManager> {
 			Soundscape.stop(STOP_MODE.IMMEDIATE);
 			Soundscape.release();
 		}
+
+		// Nothing plays now, so the next request for any event starts it again.
+		currMusic_event = new EventReference();
+		currSoundscape_event = new EventReference();
+		musicCutsceneEvent = musicCutsceneEmpty;
+		musicCutsceneParam = 0;
 	}
 
 	[ContextMenu("ReloadAllBusToDefault")]

@@ -81,7 +81,7 @@ public class AudioSettingsTests
     }
 
     [Fact]
-    public void VolumeSliderSetsAndSavesItsBusAndMasterFadesInAfterTheLevelLoads()
+    public void VolumeSliderSetsAndSavesItsBusUnmuteRestoresItAndMasterFadesInAfterTheLevelLoads()
     {
         Play.Menu();
         Assert.Equal(0f, Vca(Master));
@@ -93,6 +93,10 @@ public class AudioSettingsTests
         Assert.Equal(0.6f, PlayerPrefs.GetFloat("stnMaster"), 3);
         Assert.Equal("60%", Label(master));
         Assert.Equal(1, Shots("event:/sfx/ui/sfx_ui_slide_up"));
+        AudioManager.Instance.MuteGlobal(true);
+        Assert.Equal(0f, Vca(Master));
+        AudioManager.Instance.MuteGlobal(false);
+        Assert.Equal(0.6f, Vca(Master), 3);
 
         Program.StartSlot(1);
         Assert.InRange(Vca(Master), 0.05f, 0.55f);
@@ -253,6 +257,74 @@ public class AudioSettingsTests
         Assert.False(Playing("event:/music/mus_cave"));
         Assert.InRange(RuntimeManager.GlobalParameters["Echo"], 0f, 0.02f);
         Assert.Equal("event:/music/mus_forest", GameController.Instance.MainMusicGameplay);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>A music zone at x with this music and soundscape; a starting one sets them as the level starts.</summary>
+    static MusicSetter Zone(string name, float x, string music, string soundscape, bool starting)
+    {
+        var zone = Trigger<MusicSetter>(name, x);
+        foreach (string flag in new[] { "SetMusic", "SetSoundscape" })
+            Scenes.Set(zone, flag, true);
+        Scenes.Set(zone, "StartActive", starting);
+        zone.Music = Ev(music);
+        zone.Soundscape = Ev(soundscape);
+        return zone;
+    }
+
+    [Fact]
+    public void AfterAllSoundsStopAZoneStartsItsMusicAgainAndANamedSoundscapeReplacesTheOne()
+    {
+        Play.NewGame();
+        const string forest = "event:/music/mus_forest", wind = "event:/amb/amb_forest";
+        Zone("LevelMusic", -50, forest, wind, true);
+        Zone("ForestMusic", 5, forest, wind, false);
+        Engine.Tick();
+        AudioManager.Instance.StopAllSounds();
+        Assert.False(Playing(forest) || Playing(wind));
+
+        Walk(0.9f);
+        Assert.True(Playing(forest) && Playing(wind));
+        AudioManager.Instance.SetAndPlaySoundscape("event:/amb/amb_rain");
+        Assert.True(Playing("event:/amb/amb_rain"));
+        Assert.False(Playing(wind));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TimedMusicPausesGameplayMusicUntilItEndsAndGameplayMusicStops()
+    {
+        Play.NewGame();
+        const string forest = "event:/music/mus_forest", title = "event:/music/mus_title";
+        Zone("LevelMusic", -50, forest, "event:/amb/amb_forest", true);
+        RuntimeManager.SetEventLength(title, 0.5f);
+        Engine.Tick();
+        AudioManager.Instance.PlayTimedMusic(Ev(title), true);
+        Engine.Tick();
+        Assert.True(Playing(title) && Last(forest).Paused);
+
+        Engine.Run(1f);
+        Assert.False(Playing(title) || Last(forest).Paused);
+        Assert.True(Playing(forest));
+        AudioManager.Instance.StopGameplayMusic();
+        Assert.False(Playing(forest));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void CutsceneMusicThatEndedBeforeItsCutsceneStartsAgainForTheNext()
+    {
+        Play.NewGame();
+        var music = Ev("event:/music/cutscene/mus_cutscene_chapter1");
+        RuntimeManager.SetEventLength(music.Path, 0.5f);
+        AudioManager.Instance.SetAndPlayCutsceneMusic(music, 1);
+        Engine.Run(1f);
+        Assert.False(Playing(music.Path));
+        AudioManager.Instance.StopCutsceneMusic();
+
+        AudioManager.Instance.SetAndPlayCutsceneMusic(music, 1);
+        Assert.True(Playing(music.Path));
+        Assert.Equal(1f, Last(music.Path).Parameters["frame"]);
         Assert.Empty(Engine.Exceptions);
     }
 
