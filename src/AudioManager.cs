@@ -628,7 +628,8 @@ public class AudioManager : Singleton<AudioManager> {
 
 	#region Pause
 	/// <summary>
-	/// Created in Start and reused for every pause; StopAllSounds releases it and creates it again.
+	/// Created in Start and reused for every pause; once StopAllSounds has released it, the next
+	/// pause creates it again.
 	/// </summary>
 	void setSoundscapePause() {
 		SoundscapePause = RuntimeManager.CreateInstance("event:/music/menu/amb_menu_void");
@@ -639,6 +640,7 @@ public class AudioManager : Singleton<AudioManager> {
 		// the saved levels are restored.
 		if (busFadeCoroutine != null) StopCoroutine(busFadeCoroutine);
 		ResetAllBus();
+		if (!SoundscapePause.isValid()) setSoundscapePause();
 		SoundscapePause.start();
 		BusGamePaused(true);
 	}
@@ -842,7 +844,6 @@ public class AudioManager : Singleton<AudioManager> {
 		if (SoundscapePause.isValid()) {
 			SoundscapePause.stop(STOP_MODE.IMMEDIATE);
 			SoundscapePause.release();
-			setSoundscapePause();
 		}
 
 		//stop Totem
