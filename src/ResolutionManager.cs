@@ -40,12 +40,12 @@ public class ResolutionManager : Singleton<ResolutionManager>
     /// The available Resolutions for Windowed Mode 
     /// <para>In General they are smaller than the current screen Resolution</para>
     /// </summary>
-    public List<Vector2> WindowedResolutions;
+    public List<Vector2> WindowedResolutions = new List<Vector2>();
 
     /// <summary>
     /// The available Resolutions for Fullscreen
     /// </summary>
-    public List<Vector2> FullscreenResolutions;
+    public List<Vector2> FullscreenResolutions = new List<Vector2>();
 
     /// <summary>
     /// These are candidate widths in ascending order. InitResolutions stops at the first one that
@@ -58,7 +58,7 @@ public class ResolutionManager : Singleton<ResolutionManager>
     #endregion
 
 
-    private void Start()
+    private IEnumerator Start()
     {
         // SetAntialiasing returns early while cd is null, so cd has to be read before the saved
         // antialiasing value is applied.
@@ -93,6 +93,10 @@ public class ResolutionManager : Singleton<ResolutionManager>
         {
             Resolution res = Screen.currentResolution;
             Screen.fullScreen = false;
+            // Two frames are waited so the windowed switch has taken effect before
+            // currentResolution is read.
+            yield return null;
+            yield return null;
             DisplayResolution = Screen.currentResolution;
             Screen.SetResolution(res.width, res.height, true);
         }
@@ -385,7 +389,8 @@ public class ResolutionManager : Singleton<ResolutionManager>
     private void SetPreferredResolution()
     {
         int resolutionPref = -1;     
-        if (PlayerPrefs.HasKey("ResolutionSet"))
+        // A saved index that this display's list does not reach (another monitor) gives the default.
+        if (PlayerPrefs.HasKey("ResolutionSet") && PlayerPrefs.GetInt("ResolutionSet") < FullscreenResolutions.Count)
         {
             resolutionPref = PlayerPrefs.GetInt("ResolutionSet");           
         }
@@ -413,7 +418,9 @@ public class ResolutionManager : Singleton<ResolutionManager>
             return;
         }
 
-        PlayerPrefs.SetInt("ResolutionSet", index); // store this to be the one recalled the next time we open the game
+        // Only a fullscreen index is stored: the next start applies it as a fullscreen size.
+        if (fullscreen)
+            PlayerPrefs.SetInt("ResolutionSet", index); // store this to be the one recalled the next time we open the game
 
         Vector2 res = new Vector2();
 
