@@ -88,7 +88,7 @@ public class CanvasHelper : Singleton<CanvasHelper>
         if (delay > 0.0f)
         {
             // Message timing: 3 s fade in, 1 s hold, 3 s fade out.
-            DOVirtual.DelayedCall(delay, FadeInMessage);
+            message = DOVirtual.DelayedCall(delay, FadeInMessage);
         }
         else
         {
@@ -103,7 +103,7 @@ public class CanvasHelper : Singleton<CanvasHelper>
 
     void ShowingMessage()
     {
-        DOVirtual.DelayedCall(1.0f, HideMessage);
+        message = DOVirtual.DelayedCall(1.0f, HideMessage);
     }
 
     void HideMessage()
@@ -136,8 +136,7 @@ public class CanvasHelper : Singleton<CanvasHelper>
         if (DialogBox != null) DialogBox.alpha = 1;
         if (MessagesBox != null) MessagesBox.alpha = 1;
 
-        // AddState does nothing on an empty stack, so this has no effect before the menu is opened
-        // by pausing.
+        // On the empty stack this opens screen 0 as the root.
         if (MenuDisplayOnAwake) SetState(0);
     }
 
@@ -157,8 +156,8 @@ public class CanvasHelper : Singleton<CanvasHelper>
     {
         if (GameController.Instance.gamePaused && !paused) PauseGame(true);
         
-        // Appends every frame without clearing, so the text keeps growing while the stacks are not
-        // empty.
+        // Rebuilt each frame from the stacks.
+        breadcrumbs.text = "";
         foreach (int i in MenuItem) breadcrumbs.text += i + " | ";
         foreach (GameObject btn in MenuItemBtn) breadcrumbs.text += btn.name + " | ";
 
@@ -188,7 +187,7 @@ public class CanvasHelper : Singleton<CanvasHelper>
 
     public void AddState(int _state)
     {
-        // Needs an open menu; the current selection is saved so FnBack can return to it.
+        // The current selection is saved so FnBack can return to it.
         if (MenuItem.Count > 0)
         {
             MenuItemBtn.Push(EventSystem.current.currentSelectedGameObject);
@@ -196,6 +195,14 @@ public class CanvasHelper : Singleton<CanvasHelper>
             // Pushed after starting the fade, so FadeInNext reads the new screen when the fade
             // ends.
             MenuItem.Push(_state);
+        }
+        else
+        {
+            // No screen is open yet: this one becomes the root and fades in at once, and its
+            // first child, selected by FadeInNext, is saved as PauseGame saves it.
+            MenuItem.Push(_state);
+            FadeInNext();
+            MenuItemBtn.Push(EventSystem.current.currentSelectedGameObject);
         }
     }
 
@@ -380,9 +387,9 @@ public class CanvasHelper : Singleton<CanvasHelper>
 
         pnlCounter = chapSouls.transform.Find("pnlTotemCountContainer").transform;
 
-        // Sort is by string, so "10;Red" comes before "2;Blue"; with ten or more indices the gaps
-        // fill wrongly.
-        Totems.Sort();
+        // Sorted by the number before the first semicolon, so "2;Blue" comes before "10;Red"; a bad
+        // index goes last.
+        Totems = Totems.OrderBy(t => int.TryParse(t.Split(";")[0], out int n) ? n : int.MaxValue).ToList();
 
         foreach (string sTotem in Totems)
         {
@@ -448,7 +455,7 @@ public class CanvasHelper : Singleton<CanvasHelper>
 
         idSoul = 0;
 
-        Totems.Sort();
+        Totems = Totems.OrderBy(t => int.TryParse(t.Split(";")[0], out int n) ? n : int.MaxValue).ToList();
 
         foreach (string sTotem in Totems)
         {
@@ -506,7 +513,7 @@ public class CanvasHelper : Singleton<CanvasHelper>
         }
         if (delay > 0.0f)
         {
-            DOVirtual.DelayedCall(delay, FadeInRescuedSoulsPanel);
+            RescuedSoulTween = DOVirtual.DelayedCall(delay, FadeInRescuedSoulsPanel);
         }
         else
         {
@@ -521,7 +528,7 @@ public class CanvasHelper : Singleton<CanvasHelper>
 
     void ShowingRescuedSoulsPanel()
     {
-        DOVirtual.DelayedCall(1.0f, HideRescuedSoulsPanel);
+        RescuedSoulTween = DOVirtual.DelayedCall(1.0f, HideRescuedSoulsPanel);
     }
 
     void HideRescuedSoulsPanel()

@@ -46,6 +46,9 @@ public class TargetGroupBounds : MonoBehaviour
 
             foreach (TargetPoint point in points)
             {
+                // A slide left running by a recent exit ends now, so the point is back at its
+                // start and out of the group before it is added again.
+                if (point.pTween != null && point.pTween.active) point.pTween.Kill(true);
                 CameraManager.Instance.TargetGroupAdd(point.Point.transform, 0f, 1f, 5);
             }
         }

@@ -31,6 +31,10 @@ public class TimeMachineMixerBehaviour : PlayableBehaviour
             ScriptPlayable<TimeMachineBehaviour> inputPlayable = (ScriptPlayable<TimeMachineBehaviour>)playable.GetInput(i);
             TimeMachineBehaviour input = inputPlayable.GetBehaviour();
             
+            // A clip jumps once each time the playhead reaches it, so it is re-armed once left.
+            if (inputWeight == 0f)
+                input.clipExecuted = false;
+
             if (inputWeight > 0f && input.clipExecuted == false)
             {          
                 switch(input.action)
@@ -49,7 +53,7 @@ public class TimeMachineMixerBehaviour : PlayableBehaviour
                                 double markerTime = markerClips[input.markerToJumpTo];
                                 ((PlayableDirector) playable.GetGraph().GetResolver()).time = markerTime;
                             }
-                            input.clipExecuted = false;
+                            input.clipExecuted = true;
                         }
                         break;
 
