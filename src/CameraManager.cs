@@ -25,7 +25,7 @@ public class CameraManager : Singleton<CameraManager>
     public CinemachineVirtualCamera CameraMomentum;
     private static Animator CameraStateAnimator;
 
-    private float prevZoom, prevSpeed;
+    private float prevZoom, prevSpeed, roomSpeed;
 
     public CinemachineVirtualCamera PlayerCam;
     private Transform _Player;
@@ -147,15 +147,15 @@ public class CameraManager : Singleton<CameraManager>
 
     public void SetRoom(Transform obj, float smoothSpeed)
     {
-        prevSpeed = smoothSpeed;
+        roomSpeed = smoothSpeed;
     }
 
     public void RemoveRoom(Transform obj)
     {
         // Reuses the speed saved by SetRoom, then clears it so a later removal does not inherit
         // it.
-        RemoveTarget(obj, prevSpeed);
-        prevSpeed = 0;
+        RemoveTarget(obj, roomSpeed);
+        roomSpeed = 0;
     }
 
     // The target group that the player's camera follows.

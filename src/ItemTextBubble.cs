@@ -35,11 +35,12 @@ public class ItemTextBubble : MonoBehaviour
 
     // turn on and off the balloon
     public void setActive(bool _active) {
+        // Only one fade runs at a time: a running one, either way, stops here.
+        StopAllCoroutines();
 
           if (_active)
         {
-            // Clearing the opposite flag ends a running fade of the other direction on its next
-            // frame.
+            // The flags say which way the new fade goes.
             FadingIn = true;
             FadingOut = false;
             StartCoroutine(FadeInObject());

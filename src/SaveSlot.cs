@@ -74,7 +74,7 @@ public class SaveSlot : MonoBehaviour
                     _data.ActiveChapterIndex + 1,
                     Singleton<LocManager>.Instance.getKeyVal(chapter.ChapterTitle),
                     Singleton<LocManager>.Instance.getKeyVal("lt_time_played"), 
-                    time.ToString("hh':'mm':'ss"), 
+                    ((int)time.TotalHours).ToString("00") + time.ToString("':'mm':'ss"), 
                     Singleton<LocManager>.Instance.getKeyVal("lt_rescuedsouls"), 
                     souls.ToString()
                     );

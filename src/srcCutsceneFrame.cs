@@ -44,7 +44,7 @@ public class srcCutsceneFrame : MonoBehaviour {
     private void Awake() {
         if (VoiceOver.Length == 0)
             VoiceOver = new[] { new SubClass {
-                audio_id = "event:/voiceover/cutscene/EN/vo_cutscene1_1",
+                audio_id = "vo_cutscene1_1",
                 subtitle_id = "Diverted by her usual burden she travels. Far, and deep.",
                 music_parameter = 0
             } };
@@ -82,7 +82,7 @@ public class srcCutsceneFrame : MonoBehaviour {
     public bool PlayFrame() {
         if (VoiceOverIndex < VoiceOver.Length) {
             // The first line of a frame starts half a second late.
-            if (!playing) DOVirtual.DelayedCall(.5f, play);
+            if (!playing) { playing = true; DOVirtual.DelayedCall(.5f, play); }
             else play();
             return true;
         }

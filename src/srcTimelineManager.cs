@@ -109,7 +109,9 @@ public class srcTimelineManager : MonoBehaviour
             }
         }
 
-        // The handler checks which director stopped, so other directors are ignored.
+        // The handler checks which director stopped, so other directors are ignored. It is
+        // removed first, so a cutscene played again still runs it once per stop.
+        director.stopped -= OnPlayableDirectorStopped;
         director.stopped += OnPlayableDirectorStopped;
     }
 
