@@ -161,6 +161,23 @@ public class AudioSettingsTests
     }
 
     [Fact]
+    public void AWindowedSizeIsNotTakenForAFullscreenSizeAtTheNextStart()
+    {
+        Play.Menu();
+        Graphics();
+        ResolutionManager.Instance.ToggleFullscreen();
+        Assert.Equal((1024, 768), ScreenSize);
+        Assert.False(UnityEngine.Screen.fullScreen);
+
+        SceneManager.LoadScene("MainMenu");
+        Engine.Tick();
+        Graphics();
+        Assert.Equal((1400, 788), ScreenSize);
+        Assert.True(UnityEngine.Screen.fullScreen);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void MenuPausesTimeAndAudioAndResumeButtonResumes()
     {
         actorObject player = Play.NewGame();

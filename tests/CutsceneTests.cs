@@ -202,6 +202,19 @@ public class CutsceneTests : IDisposable
     }
 
     [Fact]
+    public void TimeMachineJumpIntoItsOwnClipJumpsOnceAndPlaysOn()
+    {
+        Cutscene();
+        var jump = Clip<TimeMachineClip, TimeMachineTrack>(1, 1);
+        (jump.action, jump.timeToJumpTo) = (TM.JumpToTime, 1.2f);
+        Engine.Tick();
+        director.Play();
+
+        Engine.Run(3f);
+        Assert.Equal(PlayState.Paused, director.state);
+    }
+
+    [Fact]
     public void VideoIsPreparedAheadPlayedInsideAndStoppedAfter()
     {
         Cutscene();
@@ -270,6 +283,7 @@ public class CutsceneTests : IDisposable
 
         Engine.Run(11f);
         Assert.Equal(GameState.PlayingCutscene, States.Item1);
+        Assert.Equal(PLAYBACK_STATE.PLAYING, Sound(VO + "vo_cutscene1_1"));
         Jump();
         Engine.Run(2f);
         Assert.Equal((GameState.Play, PlayerState.Playing), States);

@@ -4,7 +4,9 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests
@@ -276,6 +278,36 @@ public class MenuTests
         // The chapter is written through ES3UserType_GameChapter: its four properties only.
         var chapter = (JObject)JObject.Parse(System.IO.File.ReadAllText(Application.persistentDataPath + "/gd.es3"))["Game"]["ActiveChapter"];
         Assert.Null(chapter["ChapterMusic"]);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void PauseMenuBreadcrumbsShowTheOpenScreensAndTheSavedSelections()
+    {
+        Play.NewGame();
+        Program.Do("menu", 1);
+        Engine.Run(0.5f);
+        Assert.Equal("0 | btnResume | ", CanvasHelper.Instance.breadcrumbs.text);
+
+        EventSystem.current.SetSelectedGameObject(GameObject.Find("btnSettings"));
+        GameObject.Find("btnSettings").GetComponent<Button>().onClick.Invoke();
+        Engine.Run(1f);
+        Assert.Equal("1 | 0 | btnSettings | btnResume | ", CanvasHelper.Instance.breadcrumbs.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void GameCanvasSetToShowItsMenuOnAwakeShowsTheFirstScreen()
+    {
+        Engine.Reset();
+        Scenes.Register();
+        SceneManager.LoadScene("loader");
+        CanvasHelper.Instance.MenuDisplayOnAwake = true;
+        Engine.Run(1f);
+
+        Assert.Equal(1f, GameObject.Find("pnlPause").GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(0f, GameObject.Find("pnlSettings").GetComponent<CanvasGroup>().alpha);
+        Assert.Equal("btnResume", EventSystem.current.currentSelectedGameObject.name);
         Assert.Empty(Engine.Exceptions);
     }
 }

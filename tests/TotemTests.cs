@@ -256,7 +256,7 @@ public class TotemTests
     {
         NewGameInChapter(2);
         SaveGameData.Instance.chapterDatas[0].TotemsTaken.Add("1;Green;0");
-        SaveGameData.Instance.GetTotemsThisChapter().AddRange(new[] { "2;Gold;1", "0;Red;1" });
+        SaveGameData.Instance.GetTotemsThisChapter().AddRange(new[] { "2;Gold;1", "10;Blue;1", "0;Red;1" });
 
         Pause();
 
@@ -265,7 +265,9 @@ public class TotemTests
         Assert.Equal("Prologue", rows.GetChild(0).Find("txtChapter").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal(new[] { "SoulEmpty", "SoulGreen" }, Icons(rows.GetChild(0).Find("pnlTotemCountContainer")));
         Assert.Equal("A Rat Situation", rows.GetChild(1).Find("txtChapter").GetComponent<TextMeshProUGUI>().text);
-        Assert.Equal(new[] { "SoulRed", "SoulEmpty", "SoulGold" }, Icons(rows.GetChild(1).Find("pnlTotemCountContainer")));
+        // By number: index 10 comes after 2, with empties for 3 to 9.
+        Assert.Equal(new[] { "SoulRed", "SoulEmpty", "SoulGold" }.Concat(Enumerable.Repeat("SoulEmpty", 7)).Append("SoulBlue"),
+            Icons(rows.GetChild(1).Find("pnlTotemCountContainer")));
         Assert.Empty(Engine.Exceptions);
     }
 
