@@ -22,6 +22,7 @@ public class LeverController : MonoBehaviour
     public Transform LeverHandle;
 
     private DG.Tweening.Tweener _tweener;
+    private DG.Tweening.Tweener _colorTweener;
 
     private void Awake()
     {
@@ -36,17 +37,21 @@ public class LeverController : MonoBehaviour
     public void activate(bool _active, bool silent)
     {
         active = _active;
-        // Killing the previous rotation tween stops an old tween from overriding a quick reversal;
-        // the colour tween is not tracked, so the newer DOColor just takes over.
+        // Killing the previous rotation and colour tweens stops an old tween from overriding a
+        // quick reversal.
         if (_tweener != null)
         {
             _tweener.Kill();
+        }
+        if (_colorTweener != null)
+        {
+            _colorTweener.Kill();
         }
 
         if (active)
         {
             _tweener = LeverHandle.DOLocalRotateQuaternion(ActiveAngle, speed);
-            ActiveIndicator.DOColor(ActiveColor, speed);
+            _colorTweener = ActiveIndicator.DOColor(ActiveColor, speed);
 
             if(!silent)
             {
@@ -56,7 +61,7 @@ public class LeverController : MonoBehaviour
         else
         {
             _tweener = LeverHandle.DOLocalRotateQuaternion(InactiveAngle, speed);
-            ActiveIndicator.DOColor(InactiveColor, speed);
+            _colorTweener = ActiveIndicator.DOColor(InactiveColor, speed);
 
             if (!silent)
             {
@@ -75,6 +80,10 @@ public class LeverController : MonoBehaviour
         if (_tweener != null)
         {
             _tweener.Kill();
+        }
+        if (_colorTweener != null)
+        {
+            _colorTweener.Kill();
         }
 
         if (active)

@@ -22,14 +22,14 @@ public class NextLevelLoader : MonoBehaviour
     private bool loaded;
 
     /// <summary>
-    /// The unload branch runs for any collider tag. Only the load branch checks for Player.
+    /// Both branches run only for the Player tag.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D col)
     {
         if (loaded)
             return;
 
-        if (Unload)
+        if (Unload && col.tag == "Player")
             UnloadPreviousLevel();
 
         if (col.tag == "Player")

@@ -9,6 +9,7 @@ public class RainManager : MonoBehaviour
     public GameObject Lightning;
     public GameObject Rain;
     private float STimer;
+    private Coroutine thunderChain;
     public ParticleSystem[] RainParticles;
     [ReadOnly] public bool active;
     public StudioEventEmitter rainSound;
@@ -55,7 +56,7 @@ public class RainManager : MonoBehaviour
         Instantiate(Lightning, transform.position, transform.rotation);
         // Each strike schedules the next one, so the chain runs until active turns false.
         if (active)
-            StartCoroutine(AutoSpam());
+            thunderChain = StartCoroutine(AutoSpam());
     }
     
     void OnTriggerEnter2D(Collider2D collision)
@@ -84,9 +85,11 @@ public class RainManager : MonoBehaviour
                 _particlePlayer.Play();
             }
         
-            // Each call starts a new chain, so activating while already active runs two chains at
-            // once.
-            StartCoroutine(AutoSpam());
+            // Each call stops the chain left from an earlier call and starts a new one, so only one
+            // chain runs at a time.
+            if (thunderChain != null)
+                StopCoroutine(thunderChain);
+            thunderChain = StartCoroutine(AutoSpam());
         }
         else {
             active = false;  

@@ -254,10 +254,13 @@ public class TrackMover : MonoBehaviour
             return;
         }
 
+        // A paused object stands still, so it reads as idle until it resumes its move.
         if (pause) {
             this._tweener.Pause<Tweener>();
+            this.status = MovingObjectStatus.Idle;
         } else {
             this._tweener.Play<Tweener>();
+            this.status = this.nextIndex > this.currIndex ? MovingObjectStatus.MovingUp : MovingObjectStatus.MovingDown;
         }
     }
 

@@ -181,6 +181,12 @@ public class TrackObjectMover : MonoBehaviour {
                     this.currentIndex = this.finalIndex;
                 }
                 break;
+            case TrackLoopMode.NoLoop:
+                // Without a loop the move ends at the last node, past which no node is left to reach.
+                if (this.finalIndex >= this.nodes.Count) {
+                    this.finalIndex = this.nodes.Count - 1;
+                }
+                break;
         }
     }
 

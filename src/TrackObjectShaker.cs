@@ -39,6 +39,10 @@ public class TrackObjectShaker : MonoBehaviour {
         }
 
         if (shake) {
+            // A shake already running is ended first, so only one tween moves the object.
+            if (this._tween != null) {
+                this._tween.Kill(true);
+            }
             // The 900-second duration keeps the shake going until the mover goes idle and kills
             // it.
             this._tween = ObjectToShake.transform.DOShakePosition(900, this.strenght, this.vibrato, this.randomness, false, false);

@@ -33,8 +33,8 @@ public class srcSmoothMover : MonoBehaviour
             MoverTarget.transform.position = new Vector3(MoverTarget.transform.position.x, MoverTarget.transform.position.y, 0);
         }
       
-        // Taken from this transform even when MoverTarget is a different object.
-        InitialPos = transform.localPosition;
+        // Taken from MoverTarget, the object that drifts, which may be a different object.
+        InitialPos = MoverTarget.localPosition;
             
 
         StartMover();

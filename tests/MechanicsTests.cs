@@ -82,6 +82,7 @@ public class MechanicsTests
         lever.speed = 0.2f;
         var paused = Track(ActivationBehaviour.DependsOnTrigger, 10);
         paused.OnOffOption = TrackBehaviour.StayWhereStops;
+        var hum = paused.TrackToPlayWhileMoving = Child<StudioEventEmitter>(paused);
         ia.TracksToActivate = new[] { On(track), On(paused) };
         var shown = Shown(ia);
         var hidden = (ia.ObjectsToDisable = new[] { Scenes.Make("Hidden") })[0];
@@ -92,6 +93,7 @@ public class MechanicsTests
         Assert.True(shown.activeSelf && !hidden.activeSelf);
         Assert.Equal(0.41f, lever.LeverHandle.localRotation.z, 2);
         Assert.Contains(RuntimeManager.OneShots, e => e.Path.EndsWith("sfx_object_lever"));
+        Assert.True(hum.IsPlaying());
 
         Walk(1, 1);
         float stop = X(paused);
@@ -99,6 +101,13 @@ public class MechanicsTests
         Assert.Equal(0, X(track), 2);
         Assert.False(shown.activeSelf);
         Assert.True(stop > 0 && X(paused) == stop);
+        Assert.False(hum.IsPlaying());
+
+        // A temple's reset tweens the lever off; loading the temple as active snaps it on.
+        ia.ReactivateStickyActivator();
+        ia.SilentStartActive();
+        Run(0.5f);
+        Assert.Equal(lever.ActiveColor, lever.ActiveIndicator.color);
         Assert.Empty(Exceptions);
     }
 
@@ -189,7 +198,7 @@ public class MechanicsTests
         Assert.Empty(Exceptions);
     }
 
-    static Track Steps(TrackType type, TrackLoopMode loop, TrackBehaviourOnOff option = 0)
+    static Track Steps(TrackType type, TrackLoopMode loop, TrackBehaviourOnOff option = 0, bool shaker = false)
     {
         var mover = Obj("Steps", 0).AddComponent<TrackObjectMover>();
         mover.GetComponent<Track>().nodes = new List<Vector3> { new Vector3(0, 3, 0), new Vector3(2, 3, 0), new Vector3(2, 5, 0) };
@@ -198,6 +207,11 @@ public class MechanicsTests
         mover.loopMode = loop;
         mover.OnOffOption = option;
         mover.speed = 2;
+        if (shaker)
+        {
+            mover.gameObject.AddComponent<TrackObjectShaker>().ObjectToShake = Scenes.Make("Body", mover.MovingGO.transform);
+            mover.GetComponent<TrackMover>().MovingGO = mover.MovingGO;
+        }
         return On(mover.GetComponent<Track>());
     }
 
@@ -210,8 +224,12 @@ public class MechanicsTests
         var steps = Steps(TrackType.MultipleSteps, TrackLoopMode.NoLoop);
         var bounce = Steps(TrackType.SingleStep, TrackLoopMode.BackAndForth);
         var circle = Steps(TrackType.SingleStep, TrackLoopMode.Circled, TrackBehaviourOnOff.StayWhereStops);
+        var once = Steps(TrackType.SingleStep, TrackLoopMode.NoLoop, 0, true);
+        once.GetComponent<TrackObjectMover>()._speedType = SpeedType.TimeBased;
         foreach (var t in new[] { steps, bounce, circle })
             t.Activate(1);
+        Tick();
+        once.Activate(1);
         Run(2.7f);
         Assert.Equal(new Vector3(2, 3, 0), At(steps));
         Assert.True(At(circle).x is > 0.2f and < 1.8f && At(circle).y is > 3.2f and < 4.8f);
@@ -225,6 +243,12 @@ public class MechanicsTests
         Run(2);
         Assert.Equal(stopped, At(circle));
         Assert.Equal(new Vector3(0, 3, 0), At(steps));
+        Assert.Equal(new Vector3(2, 5, 0), At(once));
+        Assert.Equal(Vector3.zero, once.transform.GetChild(0).GetChild(0).localPosition);
+
+        once.Activate(-1);
+        Run(0.5f);
+        Assert.InRange(At(once).y, 3.2f, 4.8f);
         Assert.Empty(Exceptions);
     }
 
@@ -319,7 +343,10 @@ public class MechanicsTests
         Scenes.Set(crate.gameObject.AddComponent<objGrounder>(), "m_WhatIsGround", (LayerMask)LayerMask.GetMask("Terrain"));
         foreach (Component c in new Component[] { rain, shy, rock, pit, crate })
             On(c);
-        Run(20);
+        Walk(-1, 0.4f);
+        Walk(1, 0.4f);
+        Run(19.5f);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Lightning(Clone)");
         Assert.True(rain.active && rain.rainSound.IsPlaying() && drops.isPlaying);
         Assert.NotNull(GameObject.Find("Lightning(Clone)"));
         Assert.Equal(new Vector3(-12, 0.5f, 0), rock.transform.position);
@@ -339,6 +366,7 @@ public class MechanicsTests
         {
             Zone<ChapterStuff>("Chapter2", 9).Chapter = Resources.Load<GameChapter>("Chapters/2");
             Zone<NextLevelLoader>("Unload2", 13).Unload = true;
+            Scenes.Make("Crate", null, typeof(Rigidbody2D), typeof(BoxCollider2D)).transform.position = new Vector3(13, 1, 0);
         });
         var first = Zone<ChapterStuff>("Chapter3", 3);
         first.Chapter = Resources.Load<GameChapter>("Chapters/3");
@@ -373,6 +401,9 @@ public class MechanicsTests
         Scenes.Make("Rock", null, typeof(Rigidbody2D), typeof(CapsuleCollider2D), typeof(Rock)).transform.position = new Vector3(-6, 1, 0);
         Scenes.Make("Rain", null, typeof(SpriteRenderer), typeof(cutsceneRain)).GetComponent<cutsceneRain>().Lightning = Scenes.Make("Lightning");
         Scenes.Make("Track", null, typeof(Track), typeof(MovingPlatform));
+        var drifter = Scenes.Make("Drifter").transform;
+        drifter.position = new Vector3(5, 2, 0);
+        On(Obj("Drift", -3).AddComponent<srcSmoothMover>()).MoverTarget = drifter;
         foreach (var type in new[] { typeof(Saw), typeof(srcSmoothMover), typeof(OffsetMover), typeof(EM_Grass),
             typeof(ShaderInstancer), typeof(WindParallax), typeof(ObjectShadowCaster), typeof(SpriteMaskController),
             typeof(highlightAnimated), typeof(ForceShieldImpactDetection), typeof(ForceShieldDestroyBall), typeof(ForceShieldShootBall),
@@ -383,6 +414,7 @@ public class MechanicsTests
         Assert.Equal(200, GameObject.Find("Saw").transform.eulerAngles.z, 0);
         Assert.NotNull(GameObject.Find("Lightning(Clone)"));
         Assert.Single(GameObject.FindGameObjectsWithTag("Highlander"));
+        Assert.InRange(Vector3.Distance(new Vector3(5, 2, 0), drifter.position), 0, 0.1f);
         Assert.Empty(Exceptions);
     }
 }
