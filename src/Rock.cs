@@ -136,6 +136,12 @@ public class Rock : MonoBehaviour
         rockSound.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
     }
 
+    void OnDestroy()
+    {
+        StopSound();
+        rockSound.release();
+    }
+
     /// <summary>
     /// Casts rays down from evenly spaced points along the collider's bottom edge. With five rays
     /// they sit at 0, 25, 50, 75 and 100 percent of its width. Trap doors and the Terrain layer
