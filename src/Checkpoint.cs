@@ -73,10 +73,10 @@ public class Checkpoint : MonoBehaviour
 
         if (ActivateGhost)
         {
-            Singleton<AudioManager>.Instance.CheckpointActivate(this.gameObject);
+            Singleton<AudioManager>.Instance.CheckpointGhostActivate(this.gameObject);
         }else
         {
-            Singleton<AudioManager>.Instance.CheckpointGhostActivate(this.gameObject);
+            Singleton<AudioManager>.Instance.CheckpointActivate(this.gameObject);
         }
     }
 

@@ -108,7 +108,7 @@ public class PlatformerCharacter2D : MonoBehaviour
 
 	public void SetKinematic(bool kine)
 	{
-		m_Collider2D.enabled = kine;
+		m_Collider2D.enabled = !kine;
 		m_Rigidbody2D.isKinematic = kine;
 	}
 

@@ -25,11 +25,11 @@ public class objGrounder : MonoBehaviour
     void Start()
     {
         m_Collider2D = GetComponent<CapsuleCollider2D>();
-        // The ray line is captured once at Start in world space. It does not follow the object
-        // afterwards.
-        extremity_collider_y = transform.position.y - m_Collider2D.bounds.extents.y;
-        startPoint = new Vector2(transform.position.x - m_Collider2D.bounds.extents.x, extremity_collider_y);
-        endPoint = new Vector2(transform.position.x + m_Collider2D.bounds.extents.x, extremity_collider_y);
+        // The ray line is captured once at Start relative to the object; each check casts it from
+        // where the object is then.
+        extremity_collider_y = -m_Collider2D.bounds.extents.y;
+        startPoint = new Vector2(-m_Collider2D.bounds.extents.x, extremity_collider_y);
+        endPoint = new Vector2(m_Collider2D.bounds.extents.x, extremity_collider_y);
     }
 
     void Update()
@@ -48,7 +48,7 @@ public class objGrounder : MonoBehaviour
             // capsule width.
             float lerp = (float)i / (float)(verticalRays - 1);
 
-            int hitCount = Physics2D.RaycastNonAlloc(Vector2.Lerp(startPoint, endPoint, lerp), Vector2.down, hitInfos_ground, groundCheckSpace, m_WhatIsGround);
+            int hitCount = Physics2D.RaycastNonAlloc((Vector2)transform.position + Vector2.Lerp(startPoint, endPoint, lerp), Vector2.down, hitInfos_ground, groundCheckSpace, m_WhatIsGround);
             for (int j = 0; j < hitCount; j++)
             {
                 RaycastHit2D hitInfo = hitInfos_ground[j];

@@ -83,7 +83,7 @@ public class GhostTests
 
         Hold(1);
         StepUntil(() => first.anim.GetBool("active"));
-        Assert.Contains(RuntimeManager.Instances, e => e.Path == "event:/sfx/object/sfx_object_checkpoint" && e.Parameters["type"] == 0);
+        Assert.Contains(RuntimeManager.Instances, e => e.Path == "event:/sfx/object/sfx_object_checkpoint" && e.Parameters["type"] == 1);
         int before = RecordCount(player);
         for (int i = 0; i < 10; i++)
             Engine.Tick(0.02f);
@@ -91,7 +91,7 @@ public class GhostTests
 
         StepUntil(() => second.anim.GetBool("active"));
         Assert.False(first.anim.GetBool("active"));
-        Assert.Contains(RuntimeManager.Instances, e => e.Path == "event:/sfx/object/sfx_object_checkpoint" && e.Parameters["type"] == 1);
+        Assert.Contains(RuntimeManager.Instances, e => e.Path == "event:/sfx/object/sfx_object_checkpoint" && e.Parameters["type"] == 0);
         Assert.Equal(0, RecordCount(player));
         Assert.Empty(Engine.Exceptions);
     }

@@ -185,6 +185,40 @@ public class PlayerTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void PlayerMadeKinematicHangsAndStandsOnTheGroundWhenPhysicsReturns()
+    {
+        actorObject player = Play.NewGame();
+        Engine.Run(0.2f);
+        player.SetKinematic(true);
+        player.transform.position = new Vector3(0, 3, 0);
+        Engine.Run(0.5f);
+        Assert.Equal(3f, player.transform.position.y, 2);
+
+        player.SetKinematic(false);
+        Engine.Run(1f);
+        Assert.Equal(1f, player.transform.position.y, 2);
+        Assert.True(player.IsGrounded());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AGroundedObjectThatFallsTakesTheGroundItLandsOnAsItsParent()
+    {
+        Play.NewGame();
+        GameObject crate = Scenes.Make("Crate", null, typeof(Rigidbody2D));
+        crate.transform.position = new Vector3(4, 4, 0);
+        crate.AddComponent<CapsuleCollider2D>().size = new Vector2(1, 2);
+        Scenes.Set(crate.AddComponent<objGrounder>(), "m_WhatIsGround", (LayerMask)LayerMask.GetMask("Terrain"));
+        Engine.Run(0.1f);
+        Assert.Null(crate.transform.parent);
+
+        Engine.Run(1.5f);
+        Assert.Equal(1f, crate.transform.position.y, 2);
+        Assert.Equal("Ground", crate.transform.parent?.name);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     static GameObject MakeSwitch(string tag, out GameObject lamp)
     {
         GameObject sw = Box("Switch", tag, new Vector3(0.5f, 1, 0), Vector2.one, true);
