@@ -3,10 +3,7 @@ using UnityEngine;
 
 public class DebugObject : MonoBehaviour
 {
-    /// <summary>
-    /// Uses a constructor instead of AddComponent to create a component.
-    /// </summary>
-    public TextMeshProUGUI Content = new TextMeshProUGUI();
+    public TextMeshProUGUI Content;
 
     // Start is called before the first frame update
     void Start()

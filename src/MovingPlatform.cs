@@ -31,6 +31,11 @@ public class MovingPlatform : MonoBehaviour
     /// </summary>
     void LateUpdate()
     {
+        // While paused no time passes, so the last speed is kept.
+        if (Time.deltaTime == 0)
+        {
+            return;
+        }
         PlatSpeed =  (transform.position - lastPosition)/Time.deltaTime;
         lastPosition = transform.position;
     }

@@ -664,6 +664,8 @@ public class PlatformerCharacter2D : MonoBehaviour
 				{
 					this.transform.parent = hitInfo.transform.gameObject.transform;
 					standingPlatform = hitInfo.transform.gameObject;
+					MovingPlatform platform = standingPlatform.GetComponent<MovingPlatform>();
+					PlatSpeed = platform != null ? (Vector3)platform.getSpeed() : Vector3.zero;
 
 					PlatLastPosition = standingPlatform.transform.position;
 				}

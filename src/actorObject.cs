@@ -42,6 +42,7 @@ public class actorObject : MonoBehaviour
     private float respawnSpeed = 10.0f;
 
     private bool newPlayback = false;
+    private bool ghostDying = false;
     private float timer = 0.0f;
     private float playbackTimer = 0.0f;
     public TextMeshProUGUI timerText;
@@ -260,8 +261,12 @@ public class actorObject : MonoBehaviour
         else
         {
             objectController.moveDeadGhost();
-            Debug.Log("ghost should die");
-            StartCoroutine(GhostDie());
+            if (!ghostDying)
+            {
+                ghostDying = true;
+                Debug.Log("ghost should die");
+                StartCoroutine(GhostDie());
+            }
         }
     }
 
@@ -306,8 +311,8 @@ public class actorObject : MonoBehaviour
     
     public void FreezePlayerKinematic(bool _freeze)
     {
-        m_Rigidbody2D.bodyType = RigidbodyType2D.Kinematic;
-        m_Collider2D.enabled = false;
+        m_Rigidbody2D.bodyType = _freeze ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
+        m_Collider2D.enabled = !_freeze;
         playerInput.resetInputAndSpeed();
 
     }
@@ -507,11 +512,12 @@ public class actorObject : MonoBehaviour
     {
         // Positioned before InitializeActor so that InitialPosition is the ghost's start.
         transform.position = _initialPosition;
+        // A ghost before InitializeActor, so that it sets up no live input.
+        IsGhost = true;
         InitializeActor();
         
         platformerController.setupGhost();
 
-        IsGhost = true;
         gameObject.tag = "PlayerGhost";
         gameObject.layer = LayerMask.NameToLayer("PlayerGhost");
         newPlayback = true;
@@ -609,8 +615,8 @@ public class actorObject : MonoBehaviour
 
     public void PausePhysics(bool _pausePhysics)
     {
-        m_Rigidbody2D.bodyType = RigidbodyType2D.Static;
-        m_Collider2D.enabled = false;
+        m_Rigidbody2D.bodyType = _pausePhysics ? RigidbodyType2D.Static : RigidbodyType2D.Dynamic;
+        m_Collider2D.enabled = !_pausePhysics;
     }
 
     public void SetPlayerWet(bool wet)

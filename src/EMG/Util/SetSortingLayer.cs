@@ -61,7 +61,7 @@ namespace EMG.Util
         }
 
         [Button("Reset", EButtonEnableMode.Editor)]
-        private void Reset()
+        private void ResetOrder()
         {
             ResetLayers();
         }
