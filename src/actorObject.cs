@@ -430,6 +430,8 @@ public class actorObject : MonoBehaviour
 
     void ActivateCheckpoint()
     {
+        // The recording starts here, so a ghost will start here too.
+        GhostInitialPosition = transform.position;
         objectController.reset();
         playerInput.resetInput();
         timer = 0.0f;

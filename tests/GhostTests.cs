@@ -159,6 +159,21 @@ public class GhostTests
     }
 
     [Fact]
+    public void GhostOfAPlainCheckpointStartsWhereThePlayerTouchedIt()
+    {
+        actorObject player = Play.NewGame(1);
+        MakeCheckpoint("Checkpoint", 3, 1, true);
+        Hazard(7);
+        Hold(1);
+        StepUntil(() => player.currentState == PlayerState.Respawning);
+        Hold(0);
+
+        StepUntil(() => Ghosts().Length == 1);
+        Assert.InRange(Ghosts()[0].transform.position.x, 1.9f, 3f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void UseAtTheGhostCheckpointRemovesThePlayersGhosts()
     {
         actorObject player = Play.NewGame(1);
