@@ -108,7 +108,7 @@ public class PlatformerCharacter2D : MonoBehaviour
 
 	public void SetKinematic(bool kine)
 	{
-		m_Collider2D.enabled = kine;
+		m_Collider2D.enabled = !kine;
 		m_Rigidbody2D.isKinematic = kine;
 	}
 
@@ -664,6 +664,8 @@ public class PlatformerCharacter2D : MonoBehaviour
 				{
 					this.transform.parent = hitInfo.transform.gameObject.transform;
 					standingPlatform = hitInfo.transform.gameObject;
+					MovingPlatform platform = standingPlatform.GetComponent<MovingPlatform>();
+					PlatSpeed = platform != null ? (Vector3)platform.getSpeed() : Vector3.zero;
 
 					PlatLastPosition = standingPlatform.transform.position;
 				}
