@@ -154,31 +154,17 @@ public class CameraTests
         Assert.True(b.transform.position == new Vector3(6, 1, 0));
         Assert.Equal(new[] { player.transform }, group.m_Targets.Select(t => t.target));
         Assert.Equal(1f, weight(player.gameObject));
-        Assert.Empty(Engine.Exceptions);
-    }
 
-    [Fact]
-    public void TargetGroupZoneReenteredSoonAfterLeavingKeepsItsPoint()
-    {
-        actorObject player = Play.NewGame();
-        var zone = Scenes.Make("Bounds", null);
-        zone.transform.position = new Vector3(6, 1, 0);
-        var a = Scenes.Make("PointA", zone.transform);
-        a.transform.localPosition = new Vector3(0, 6, 0);
-        var box = zone.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(4, 4);
-        box.isTrigger = true;
-        zone.AddComponent<TargetGroupBounds>();
-        var group = CameraManager.Instance.PlayerCam.Follow.GetComponent<CinemachineTargetGroup>();
-
-        Play.Walk(1, 1f);
-        Play.Walk(1, 0.8f);
+        // Back in, out, and in again before the slide back ends: the points stay in the group.
+        Play.Walk(-1, 0.5f);
+        Engine.Run(5f);
+        Play.Walk(1, 0.5f);
         Assert.True(player.transform.position.x > 8.5f);
         Play.Walk(-1, 0.5f);
         Assert.InRange(player.transform.position.x, 4.5f, 7.5f);
         Engine.Run(6f);
         Assert.True(a.transform.position == new Vector3(6, 7, 0));
-        Assert.Equal(new[] { (player.transform, 0f), (a.transform, 1f) }, group.m_Targets.Select(t => (t.target, t.weight)));
+        Assert.Equal(new[] { 0f, 1f, 1f }, new[] { player.gameObject, a, b }.Select(weight));
         Assert.Empty(Engine.Exceptions);
     }
 
