@@ -369,6 +369,13 @@ public class CanvasHelper : Singleton<CanvasHelper>
         foreach(Transform c in pnlRescuedSouls.transform) GameObject.Destroy(c.gameObject);
     }
 
+    // Sorted by the number before the first semicolon, so "2;Blue" comes before "10;Red"; a bad
+    // index goes last.
+    static List<string> SortedByIndex(List<string> Totems)
+    {
+        return Totems.OrderBy(t => int.TryParse(t.Split(";")[0], out int n) ? n : int.MaxValue).ToList();
+    }
+
     /// <summary>
     /// Adds one row per chapter: a SoulEmpty placeholder for each missing index, then the colour
     /// prefab for each entry.
@@ -387,9 +394,7 @@ public class CanvasHelper : Singleton<CanvasHelper>
 
         pnlCounter = chapSouls.transform.Find("pnlTotemCountContainer").transform;
 
-        // Sorted by the number before the first semicolon, so "2;Blue" comes before "10;Red"; a bad
-        // index goes last.
-        Totems = Totems.OrderBy(t => int.TryParse(t.Split(";")[0], out int n) ? n : int.MaxValue).ToList();
+        Totems = SortedByIndex(Totems);
 
         foreach (string sTotem in Totems)
         {
@@ -455,7 +460,7 @@ public class CanvasHelper : Singleton<CanvasHelper>
 
         idSoul = 0;
 
-        Totems = Totems.OrderBy(t => int.TryParse(t.Split(";")[0], out int n) ? n : int.MaxValue).ToList();
+        Totems = SortedByIndex(Totems);
 
         foreach (string sTotem in Totems)
         {
