@@ -86,7 +86,7 @@ public class MenuPanelManager : MonoBehaviour
     /// </summary>
     void updateNavigation(Transform node)
     {
-        GameObject NextBtn = null;
+        GameObject PreviousBtn = null;
         for (int i = 0; i < node.childCount; i++)
         {
             
@@ -95,37 +95,37 @@ public class MenuPanelManager : MonoBehaviour
             Slider sldier = child.GetComponent<Slider>();
             if ((button != null && button.IsInteractable() && button.IsActive()) || (sldier != null && sldier.IsInteractable() && sldier.IsActive()))
             {
-                MenuButtonController temp = child.AddComponent<MenuButtonController>();
-                temp.btnIndex = indexCount;
+                MenuButtonController buttonController = child.AddComponent<MenuButtonController>();
+                buttonController.btnIndex = indexCount;
 
-                GameObject PreviousBtn = null;
+                GameObject NextBtn = null;
                 // Looks ahead for the next active, interactable sibling to link as down. Controls
                 // nested inside later siblings are not considered.
                 for (int loop = i + 1; loop < node.childCount; loop++)
                 {
-                    Button previousready = node.GetChild(loop).GetComponent<Button>();
-                    Slider previousreadysld = node.GetChild(loop).GetComponent<Slider>();
-                    if (previousready != null || previousreadysld != null)
+                    Button nextready = node.GetChild(loop).GetComponent<Button>();
+                    Slider nextreadysld = node.GetChild(loop).GetComponent<Slider>();
+                    if (nextready != null || nextreadysld != null)
                     {
-                        if (previousready != null && previousready.IsInteractable() && previousready.IsActive())
+                        if (nextready != null && nextready.IsInteractable() && nextready.IsActive())
                         {
-                            PreviousBtn = previousready.gameObject;
+                            NextBtn = nextready.gameObject;
                         }
-                        else if (previousreadysld != null && previousreadysld.IsInteractable() && previousreadysld.IsActive())
+                        else if (nextreadysld != null && nextreadysld.IsInteractable() && nextreadysld.IsActive())
                         {
-                            PreviousBtn = previousreadysld.gameObject;
+                            NextBtn = nextreadysld.gameObject;
                         }
 
                     }
-                    if (PreviousBtn!= null)
+                    if (NextBtn!= null)
                     {
                         break;
                     }
                 }
 
                 // Up is the selectable sibling linked just before this one at the same level.
-                setNavigationItem(child, NextBtn , PreviousBtn);
-                NextBtn = child;
+                setNavigationItem(child, PreviousBtn , NextBtn);
+                PreviousBtn = child;
                 indexCount++;
             }
             else
@@ -143,8 +143,7 @@ public class MenuPanelManager : MonoBehaviour
     /// </summary>
     public GameObject GetFirstSelectableNode()
     {
-        GameObject temp = Getany(transform).gameObject;
-        return temp;
+        return Getany(transform).gameObject;
     }
 
     /// <summary>
