@@ -56,20 +56,20 @@ public class SaveGameData : Singleton<SaveGameData>
     {
         ActiveChapterObjName = cData.name;
         
-        // found stays true only when no entry has this ChapterID; in that case a new entry is
+        // notFound stays true only when no entry has this ChapterID; in that case a new entry is
         // appended.
-        bool found = true;
+        bool notFound = true;
         for (var index = 0; index < chapterDatas.Count; index++)
         {
             // If ChapterNum values repeat, the last match wins.
             if (chapterDatas[index].ChapterNum == cData.ChapterID)
             {
-                found = false;
+                notFound = false;
                 ActiveChapterIndex = index;
             }
         }
 
-        if (found)
+        if (notFound)
         {
             ChapterData TempData = new ChapterData()
             {
@@ -185,15 +185,16 @@ public class SaveGameData : Singleton<SaveGameData>
         // Totem strings hold the colour as their second ';' field, so "a;Gold" gives Gold. A
         // string with no ';' throws here.
         string Colour = Totem.Split(';')[1];
-        int i = 0;
+        int colourCount = 0;
         // Counts this chapter's totems of the same colour, including the one just added, and
-        // duplicates count every time. For example, two Gold entries plus this one give i = 3.
+        // duplicates count every time. For example, two Gold entries plus this one give
+        // colourCount = 3.
         foreach (var _Totem in chapterDatas[ActiveChapterIndex].TotemsTaken)
         {
             var split_Totem = _Totem.Split(';');
             if (split_Totem[1] == Colour)
             {
-                i += 1;
+                colourCount += 1;
             }       
         }
     
@@ -206,19 +207,19 @@ public class SaveGameData : Singleton<SaveGameData>
            case "Gold":
                // Awarded only when the count equals the chapter total exactly.
                // TotemsCountPerChapter is indexed by ChapterNum.
-               if (Singleton<GameController>.Instance.TotemsCountPerChapter[Chapter].CHAPTER_ALL_GOLDEN_SOULS == i)
+               if (Singleton<GameController>.Instance.TotemsCountPerChapter[Chapter].CHAPTER_ALL_GOLDEN_SOULS == colourCount)
                     Singleton<GameController>.Instance.SetAchievementCompleted("CHAPTER" +(Chapter + 1) +"_ALL_GOLDEN_SOULS");
                break;
            case "Red":
-               if (Singleton<GameController>.Instance.TotemsCountPerChapter[Chapter].CHAPTER_ALL_HARD_SOULS == i)
+               if (Singleton<GameController>.Instance.TotemsCountPerChapter[Chapter].CHAPTER_ALL_HARD_SOULS == colourCount)
                    Singleton<GameController>.Instance.SetAchievementCompleted("CHAPTER" +(Chapter + 1)  +"_ALL_HARD_SOULS");
                break;
             case "Blue":
-                if (Singleton<GameController>.Instance.TotemsCountPerChapter[Chapter].CHAPTER_ALL_HIDDEN_SOULS == i)
+                if (Singleton<GameController>.Instance.TotemsCountPerChapter[Chapter].CHAPTER_ALL_HIDDEN_SOULS == colourCount)
                     Singleton<GameController>.Instance.SetAchievementCompleted("CHAPTER" +(Chapter + 1)  +"_ALL_HIDDEN_SOULS");
                 break;
             case "Green":
-                if (Singleton<GameController>.Instance.TotemsCountPerChapter[Chapter].CHAPTER_ALL_EASY_SOULS == i)
+                if (Singleton<GameController>.Instance.TotemsCountPerChapter[Chapter].CHAPTER_ALL_EASY_SOULS == colourCount)
                     Singleton<GameController>.Instance.SetAchievementCompleted("CHAPTER" +(Chapter + 1)  +"_ALL_EASY_SOULS");
                 break;
         } 
@@ -226,7 +227,7 @@ public class SaveGameData : Singleton<SaveGameData>
 
         Debug.Log(Chapter + " | " +
                   Colour + " | " +
-                  i);
+                  colourCount);
     }
 
     public List<string> GetTotemsThisChapter()
@@ -238,15 +239,15 @@ public class SaveGameData : Singleton<SaveGameData>
     public int GetTotaltotems()
     {
         // Sums TotemsTaken across all chapters, duplicates included.
-        var index = 0;
+        var total = 0;
         foreach (var chapterData in chapterDatas)
         {
             foreach (var _Totem in chapterData.TotemsTaken)
             {
-                index += 1;     
+                total += 1;     
             }
         }
 
-        return index;
+        return total;
     }
 }
