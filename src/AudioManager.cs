@@ -159,7 +159,7 @@ public class AudioManager : Singleton<AudioManager> {
 	public void PlayerStep(Vector3 pos, string terrain_tag) {
 		// The terrain type index is sent as the "GroundType" value of the footstep event.
 		int terrain = Terrain.GetTerrainType(terrain_tag);
-		PlayOneShot("event:/sfx/player/sfx_player_footsteps", pos, "GroundType", (float)terrain);
+		PlayOneShot("event:/sfx/player/sfx_player_footsteps", pos, "GroundType", terrain);
 	}
 
 	public void PlayerJumpStart(Vector3 pos) {
@@ -167,7 +167,7 @@ public class AudioManager : Singleton<AudioManager> {
 	}
 
 	public void PlayerJumpEnd(Vector3 pos, int terrain) {
-		PlayOneShot("event:/sfx/player/sfx_player_fall", pos, "GroundType", (float)terrain);
+		PlayOneShot("event:/sfx/player/sfx_player_fall", pos, "GroundType", terrain);
 	}
 
 	public void PlayDie(Vector3 pos) {
@@ -611,8 +611,7 @@ public class AudioManager : Singleton<AudioManager> {
 	Vector3 posRel(Vector3 pos) {
 		Vector3 cameraMicPos = getCameraMicPos();
 
-		Vector3 newpos = new Vector3(pos.x, pos.y, cameraMicPos.z - 2); //RelPos Value
-		return newpos;
+		return new Vector3(pos.x, pos.y, cameraMicPos.z - 2); //RelPos Value
 	}
 
 	Vector3 getCameraMicPos() {

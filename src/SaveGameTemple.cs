@@ -15,9 +15,7 @@ public class SaveGameTemple : MonoBehaviour
 
         // The name is built from the x,y position, so two temples at one spot share a name.
         // SaveGame stores this name as SaveTotem.
-        var name = "SaveGameTemple_" + (new Vector2(transform.position.x,transform.position.y)).ToString();
-        
-        this.gameObject.name = name;
+        this.gameObject.name = "SaveGameTemple_" + (new Vector2(transform.position.x,transform.position.y)).ToString();
     }
 
     void Start()

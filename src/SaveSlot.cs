@@ -48,7 +48,7 @@ public class SaveSlot : MonoBehaviour
 			}
 
 			// PlayTime is in seconds; 3725 displays as 01:02:05.
-			TimeSpan time = TimeSpan.FromSeconds((double)_data.PlayTime);
+			TimeSpan time = TimeSpan.FromSeconds(_data.PlayTime);
 
 			float souls = 0;
 			// Each entry in any chapter's TotemsTaken counts as one rescued soul.

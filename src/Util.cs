@@ -7,12 +7,11 @@ public class Util
     /// Matches the collider tag against enum member names exactly, including case.
     /// </summary>
     public static bool ColliderHasPermission(string collider_tag, RelevantTags[] RelevantCollidersTags){
-        bool result = false;
         foreach (RelevantTags tag in RelevantCollidersTags) { 
             if(collider_tag == tag.ToString())
                 return true;
         }
-        return result;
+        return false;
     }
 
     /// <summary>
