@@ -5,10 +5,10 @@ using UnityEngine;
 
 static class Extensions
 {
-    public static List<PlayerAction> Clone<PlayerAction>(this List<PlayerAction> listToClone) where PlayerAction : ICloneable
+    public static List<T> Clone<T>(this List<T> listToClone) where T : ICloneable
     {
         // Each item is cloned through ICloneable, so the copy does not share items unless Clone
         // returns the same object.
-        return listToClone.Select(item => (PlayerAction)item.Clone()).ToList();
+        return listToClone.Select(item => (T)item.Clone()).ToList();
     }
 }

@@ -8,17 +8,17 @@ public class version : MonoBehaviour
 	void Start ()
 	{
 
-		string globalvariable = PlayerPrefs.GetString("VersionNumber");
+		string versionNumber = PlayerPrefs.GetString("VersionNumber");
 		TextMeshProUGUI t = GetComponent<TextMeshProUGUI> ();
 		// The UI label is checked first, then world-space TextMeshPro. The one found shows the
 		// stored version number.
 		if (t != null) {
-			t.text = globalvariable;
+			t.text = versionNumber;
 			return;
 		}	
 		TextMeshPro tmp =  GetComponent<TextMeshPro>();
 		if (tmp != null) {
-			tmp.text = globalvariable;
+			tmp.text = versionNumber;
 			return;
 		}	
 
