@@ -33,17 +33,17 @@ namespace UnityEngine.Timeline
             foreach (var clip in m_Clips)
             {
                 var scriptPlayable = (ScriptPlayable<VideoPlayableBehaviour>)playable.GetInput(index);
-                VideoPlayableBehaviour playable2 = scriptPlayable.GetBehaviour();
-                if (playable2 != null)
+                VideoPlayableBehaviour videoBehaviour = scriptPlayable.GetBehaviour();
+                if (videoBehaviour != null)
                 {
-                    var preloadTime = Math.Max(0, playable2.preloadTime);
+                    var preloadTime = Math.Max(0, videoBehaviour.preloadTime);
                     if (m_Director.time < clip.start + clip.duration && m_Director.time > clip.start - preloadTime)
                     {
-                        playable2.PrepareVideo();
+                        videoBehaviour.PrepareVideo();
                     }
                     else if (m_Director.time >= clip.start + clip.duration || m_Director.time <= clip.start - preloadTime)
                     {
-                        playable2.StopVideo();
+                        videoBehaviour.StopVideo();
                     }
                 }
                 index++;
