@@ -14,9 +14,9 @@ public class TimeMachineTrack : TrackAsset
     public override Playable CreateTrackMixer(PlayableGraph graph, GameObject go, int inputCount)
     {
         var playable = ScriptPlayable<TimeMachineMixerBehaviour>.Create(graph, inputCount);
-        var trackwork = playable.GetBehaviour();
+        var mixer = playable.GetBehaviour();
 
-        trackwork.markerClips = new Dictionary<string, double>();
+        mixer.markerClips = new Dictionary<string, double>();
         foreach (var clip in GetClips())
         {
             TimeMachineClip tmclip = (TimeMachineClip)clip.asset;
@@ -30,8 +30,8 @@ public class TimeMachineTrack : TrackAsset
                     tmname = "● " + tmclip.markerLabel;
                     // When labels repeat, the first clip in GetClips order keeps the label and its
                     // start time.
-                    if (!trackwork.markerClips.ContainsKey(tmclip.markerLabel))
-                        trackwork.markerClips.Add(tmclip.markerLabel, clip.start);
+                    if (!mixer.markerClips.ContainsKey(tmclip.markerLabel))
+                        mixer.markerClips.Add(tmclip.markerLabel, clip.start);
                     break;
                 case TimeMachineBehaviour.TimeMachineAction.JumpToMarker:
                     tmname = "↩\uFE0E  " + tmclip.markerToJumpTo;
