@@ -188,14 +188,14 @@ public class CutsceneManager : Singleton<CutsceneManager> {
         Singleton<GameController>.Instance.SetGameState(GameState.Play);
         MomentumCamera.enabled = false;
         Singleton<UIManager>.Instance.HideBars(0.1f);
-        Singleton<UIManager>.Instance.fader_img.DOFade(0, 1).SetEase(Ease.InSine).OnComplete(CutsceneEnd2);
+        Singleton<UIManager>.Instance.fader_img.DOFade(0, 1).SetEase(Ease.InSine).OnComplete(CutsceneEndAfterFade);
         Singleton<AudioManager>.Instance.StopCutsceneMusic();
     }
 
     /// <summary>
     /// Cutscene state is cleared only after the fade back in finishes.
     /// </summary>
-    private void CutsceneEnd2() {
+    private void CutsceneEndAfterFade() {
         Singleton<GameController>.Instance.SetCutsceneState(false);
     }
 
