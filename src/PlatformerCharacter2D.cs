@@ -490,7 +490,7 @@ public class PlatformerCharacter2D : MonoBehaviour
 		Vector2 a = new Vector2(characterWidth, (this.transform.position.y - characterHeight));
 		Vector2 b = new Vector2(characterWidth, (this.transform.position.y + characterHeight));
 
-		bool w = false;
+		bool wall = false;
 		bool pushable = false;
 		bool rain = false;
 
@@ -498,12 +498,12 @@ public class PlatformerCharacter2D : MonoBehaviour
 
 		for (int i = 0; i < horizontalRays; i++)
 		{
-			float d2 = (float)i / (float)(horizontalRays - 1);
+			float percent = (float)i / (float)(horizontalRays - 1);
 
-			Vector2 origin = Vector2.Lerp(a, b, d2);
-			int num2 = Physics2D.RaycastNonAlloc(origin, dir, this.hitInfos_Touch, wallCheckSpace, m_WhatCanTouch);
+			Vector2 origin = Vector2.Lerp(a, b, percent);
+			int hitCount = Physics2D.RaycastNonAlloc(origin, dir, this.hitInfos_Touch, wallCheckSpace, m_WhatCanTouch);
 			Debug.DrawRay(origin, dir * wallCheckSpace, Color.yellow);
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < hitCount; j++)
 			{
 				RaycastHit2D raycastHit2D = this.hitInfos_Touch[j];
 
@@ -523,7 +523,7 @@ public class PlatformerCharacter2D : MonoBehaviour
 					}
 					else if (HitAngle >= MaxClimbAngle)
 					{
-						w = true;
+						wall = true;
 					}
 
 					pointsHit++;
@@ -541,7 +541,7 @@ public class PlatformerCharacter2D : MonoBehaviour
 		PlayerWet = rain;
 
 		m_TouchingObject = pushable;
-		m_TouchingWall = w;
+		m_TouchingWall = wall;
 		m_TouchingAngle = HitAngle;
 	}
 
@@ -625,12 +625,12 @@ public class PlatformerCharacter2D : MonoBehaviour
 					continue;
 				}
 
-				float angleRadius = Vector2.Angle(hitInfo.normal, Vector2.up);
+				float angle = Vector2.Angle(hitInfo.normal, Vector2.up);
 				// Activators and rocks never count as slopes, so the player can stand and jump on
 				// them whatever their angle.
 				if (hitInfo.transform.gameObject.tag != "ItemActivator" && hitInfo.transform.gameObject.tag != "Rock")
 				{
-					if (angleRadius > MaxClimbAngle)
+					if (angle > MaxClimbAngle)
 					{
 						slopePoints++;
 					}
