@@ -155,12 +155,12 @@ public class Rock : MonoBehaviour
         Vector3 pos = gameObject.transform.position;
         Vector3 extent = m_Collider2D.bounds.extents;
 
-        float leftExtent = transform.position.y - m_Collider2D.bounds.extents.y;
+        float bottomY = transform.position.y - m_Collider2D.bounds.extents.y;
 
         float  checkerValue = 0f;
 
-        Vector2 startRay = new Vector2(transform.position.x - m_Collider2D.bounds.extents.x + checkerValue, leftExtent);
-        Vector2 endRay = new Vector2(transform.position.x + m_Collider2D.bounds.extents.x - checkerValue, leftExtent);
+        Vector2 startRay = new Vector2(transform.position.x - m_Collider2D.bounds.extents.x + checkerValue, bottomY);
+        Vector2 endRay = new Vector2(transform.position.x + m_Collider2D.bounds.extents.x - checkerValue, bottomY);
         Vector3 correctPoint = Vector3.zero;
 
         for (int i = 0; i < verticalRays; i++)
