@@ -196,13 +196,13 @@ public class playerRecorder : MonoBehaviour
     /// The argument is applied to h, not look. Unlike getInputs, a partial value zeros h at once
     /// instead of easing it down.
     /// </summary>
-    public float setInputs(float y)
+    public float setInputs(float x)
     {
-        if(y >= 1f)
+        if(x >= 1f)
         {
             MoveRight();
 
-        } else if(y <= -1f)
+        } else if(x <= -1f)
         {
             MoveLeft();
 
@@ -339,7 +339,7 @@ public class playerRecorder : MonoBehaviour
     /// </summary>
     public playerInputStruct getInputStruct()
     {
-        playerInputStruct _valueContainer = new playerInputStruct(
+        return new playerInputStruct(
             horizontalValue,
             verticalValue,
             jumpPressed,
@@ -348,7 +348,6 @@ public class playerRecorder : MonoBehaviour
             action1Pressed,
             action2Pressed
         );
-        return _valueContainer;
     }
 
     public void resetInput()
