@@ -96,7 +96,7 @@ public class TrackObjectMover : MonoBehaviour {
         Vector3 currentSpeed = (this.MovingGO.transform.localPosition - this.lastPosition) / Time.deltaTime;
         this.lastPosition= this.MovingGO.transform.localPosition;
         this.objSpeed = currentSpeed;
-        return (Vector2)currentSpeed;
+        return currentSpeed;
     }
 
     public Vector2 getSpeed() {
@@ -193,14 +193,12 @@ public class TrackObjectMover : MonoBehaviour {
     private void ProcessMove()
     {
         if (this.currentIndex != this.finalIndex) {
-            var ease = this.GlobalEase;
-            this.moveObject(this.nextIndex, ease);
+            this.moveObject(this.nextIndex, this.GlobalEase);
         } else {
             // Circled tracks jump back to node 0 instead of stopping at the target.
             if (this.loopMode == TrackLoopMode.Circled) {
                 this.nextIndex = 0;
-                var ease = this.GlobalEase;
-                this.moveObject(this.nextIndex, ease);
+                this.moveObject(this.nextIndex, this.GlobalEase);
             } else {
                 this.setState(MovingObjectStatus.Idle);
 				this.shakeObjects(false);
@@ -289,7 +287,7 @@ public class TrackObjectMover : MonoBehaviour {
             // No preview is made for the node at the object's own position; z is taken from the
             // object to ignore depth.
             if (new Vector3(node.x, node.y, this.MovingGO.transform.localPosition.z) != this.MovingGO.transform.localPosition) {
-                GameObject newGO = (GameObject)Instantiate(this.MovingGO, track.transform);
+                GameObject newGO = Instantiate(this.MovingGO, track.transform);
                 newGO.transform.localPosition = new Vector3(node.x, node.y, newGO.transform.localPosition.z);
                 newGO.name = this.MovingGO.name + "_preview";
                 foreach (SpriteRenderer sr in newGO.transform.GetComponentsInChildren<SpriteRenderer>()) {
