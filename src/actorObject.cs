@@ -372,8 +372,7 @@ public class actorObject : MonoBehaviour
     
     void OnTriggerEnter2D(Collider2D other)
     {
-        string otherTag = other.tag;
-        switch (otherTag)
+        switch (other.tag)
         {
             case "Hazard":
                 // A ghost dies on contact. The player is frozen and glides back in the Respawning
