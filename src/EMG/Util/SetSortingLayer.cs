@@ -98,8 +98,7 @@ namespace EMG.Util
                 ++count;
             }
 
-            var count2 = array.Count();
-            Debug.Log(count2 + " Layers re-ordered");
+            Debug.Log(array.Count() + " Layers re-ordered");
         }
 
         private void runSortLayersByZIndex()
