@@ -33,13 +33,13 @@ public class SmartSnap : MonoBehaviour
         {
             Collider2D[] col = new Collider2D[99];
 
-             // f is the overlap count; col holds at most 99 results.
-             int f = Physics2D.OverlapCollider(boxCol, new ContactFilter2D(), col);
+             // col holds at most 99 results.
+             int overlapCount = Physics2D.OverlapCollider(boxCol, new ContactFilter2D(), col);
             foreach (Collider2D c in col){
                     Debug.Log (c);
                 break;
             }
-            Debug.Log(f) ;
+            Debug.Log(overlapCount) ;
 
             SnapToTop = false;
 
