@@ -24,13 +24,13 @@ public class IKManagerCharacter : MonoBehaviour
         DefaultValues.Clear();
         foreach (Transform tr in transform.GetComponentsInChildren<Transform>())
         {
-            PlayerTransformDefaultPosition a = new PlayerTransformDefaultPosition(){
+            PlayerTransformDefaultPosition defaultPosition = new PlayerTransformDefaultPosition(){
                 obj = tr,
                 pos = tr.position,
                 rot = tr.rotation
             };
-            DefaultValues.Add(a);
-            Debug.Log(a.obj.name + " | " + a.pos + " | " + a.rot);
+            DefaultValues.Add(defaultPosition);
+            Debug.Log(defaultPosition.obj.name + " | " + defaultPosition.pos + " | " + defaultPosition.rot);
         }
     }
 
@@ -40,11 +40,11 @@ public class IKManagerCharacter : MonoBehaviour
     /// </summary>
     public void LoadValues()
     {
-        foreach (PlayerTransformDefaultPosition a in DefaultValues)
+        foreach (PlayerTransformDefaultPosition defaultPosition in DefaultValues)
         {
-            a.obj.position = a.pos;
-            a.obj.rotation = a.rot;
-            Debug.Log(a.obj.name + " | " + a.pos + " | " + a.rot);
+            defaultPosition.obj.position = defaultPosition.pos;
+            defaultPosition.obj.rotation = defaultPosition.rot;
+            Debug.Log(defaultPosition.obj.name + " | " + defaultPosition.pos + " | " + defaultPosition.rot);
         }
     }
 
