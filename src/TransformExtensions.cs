@@ -53,18 +53,18 @@ public static class TransformExtensions
     /// </summary>
     public static List<GameObject> FindChildrenWithName(this Transform parent, string name)
     {
-        List<GameObject> taggedGameObjects = new List<GameObject>();
+        List<GameObject> namedGameObjects = new List<GameObject>();
 
         for (int i = 0; i < parent.childCount; i++)
         {
             Transform child = parent.GetChild(i);
             if (child.name == name)
             {
-                taggedGameObjects.Add(child.gameObject);
+                namedGameObjects.Add(child.gameObject);
             }
         }
 
-        return taggedGameObjects;
+        return namedGameObjects;
     }
 
     /// <summary>
